@@ -1,0 +1,42 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+namespace Game.Tests
+{
+	/// <summary>Runs the start program as a player does: a fresh process, a temporary save folder, commands on standard input.</summary>
+	public sealed class GameRun : IDisposable
+	{
+		public readonly string SaveDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+		public string Output { get; private set; } = "";
+		public string Errors { get; private set; } = "";
+
+		public GameRun() { Directory.CreateDirectory(SaveDir); }
+
+		/// <summary>Starts the game (optionally at a scene, with more arguments), feeds the commands and returns what it printed.</summary>
+		public string Play(string commands, string args = "")
+		{
+			string host = Path.Combine(AppContext.BaseDirectory, "Host.dll");
+			var psi = new ProcessStartInfo("dotnet", $"\"{host}\" --seed 1 --save \"{SaveDir}\" {args}")
+			{
+				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+			};
+			using Process p = Process.Start(psi);
+			var err = p.StandardError.ReadToEndAsync();
+			var output = p.StandardOutput.ReadToEndAsync();
+			p.StandardInput.Write(commands.Replace(";", "\n") + "\n");
+			p.StandardInput.Close();
+			if (!p.WaitForExit(120000)) { p.Kill(); throw new TimeoutException("the game did not end"); }
+			Output = output.Result;
+			Errors = err.Result;
+			return Output;
+		}
+
+		/// <summary>The scenes loaded, in order.</summary>
+		public string[] Scenes => Output.Split('\n').Where(l => l.StartsWith("scene ") && !l.Contains(" is not built")).Select(l => l.Substring(6).Trim()).ToArray();
+
+		public void Dispose() { try { Directory.Delete(SaveDir, true); } catch (IOException) { } }
+	}
+}

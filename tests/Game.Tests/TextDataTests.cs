@@ -1,0 +1,43 @@
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>TextData's language groups, which pick sizes, fonts and layout per language.</summary>
+	public class TextDataTests
+	{
+		static TextData Make(string language)
+		{
+			var save = new GameObject("save").AddComponent<SaveData>();
+			save.data = new SaveDataJson { language = language };
+			SaveData.instance = save;
+			var text = new GameObject("text").AddComponent<TextData>();
+			TextData.instance = text;
+			return text;
+		}
+
+		[Theory]
+		[InlineData("en", 1, 1)] [InlineData("id", 1, 1)] [InlineData("de", 1, 1)] [InlineData("es", 1, 1)] [InlineData("fr", 1, 1)]
+		[InlineData("jp", 2, 2)] [InlineData("jt", 3, 3)] [InlineData("ko", 4, 4)] [InlineData("ch", 4, 4)] [InlineData("th", 5, 5)]
+		[InlineData("ar", 6, 1)]
+		public void CustomTxtSizePicksTheLanguageGroupsArgument(string language, int six, int five)
+		{
+			TextData text = Make(language);
+			Assert.Equal(six, text.CustomTxtSize(1, 2, 3, 4, 5, 6));
+			Assert.Equal(five, text.CustomTxtSize(1, 2, 3, 4, 5));
+		}
+
+		[Theory]
+		[InlineData("jp", true, false, false)] [InlineData("jt", true, false, false)] [InlineData("ch", true, false, false)]
+		[InlineData("de", false, true, false)] [InlineData("es", false, true, false)] [InlineData("fr", false, true, false)]
+		[InlineData("en", false, false, false)] [InlineData("ko", false, false, false)] [InlineData("ar", false, false, true)]
+		public void KanjiEuropeanAndArabicLanguages(string language, bool kanji, bool european, bool arab)
+		{
+			TextData text = Make(language);
+			Assert.Equal(kanji, text.IsKanjiText());
+			Assert.Equal(european, text.IsEuropeanText());
+			Assert.Equal(arab, text.IsArabText());
+		}
+	}
+}
