@@ -133,6 +133,7 @@ public class BlackRibbon : MonoBehaviour {
 			if(GameData.instance.platform > 2)
 				GameData.instance.platform = 0;
 			ScreenTransititon.instance.SetHowTo();
+			CancelInvoke("ChangePCIconButtons");
 			btns[0].GetComponent<SpriteRenderer>().sprite = confirmSprites[GameData.instance.platform];
 			btns[1].GetComponent<SpriteRenderer>().sprite = backSprites[GameData.instance.platform];
 		}

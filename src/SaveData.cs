@@ -68,6 +68,7 @@ public class SaveData : MonoBehaviour
 		SoundManager.instance.SetVolumeSfx(data.volSfx);
 		SoundManager.instance.SetVolumeBgm(data.volBgm);
 		ResolutionManager.instance.Apply();
+		print("settings applied: sound " + data.volSfx + ", music " + data.volBgm + ", screen " + Screen.width + "x" + Screen.height + (Screen.fullScreen ? " fullscreen" : " windowed"));
 	}
 }
 
