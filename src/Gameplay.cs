@@ -1355,13 +1355,13 @@ public class Gameplay : MonoBehaviour {
 		Team otherTeam = teams[minion.team.idx == 0? 1 : 0]; //opposite team
 		
 		if(mode == CLASSIC && classicMinionRespawn) {
-			// A zero-time fade acts as a timer of minionRespawnDelay seconds, after which Respawn
-			// is called on the minion.
-			iTween.FadeTo(minion.gameObject, iTween.Hash("alpha", 0, "time", 0, "delay", minionRespawnDelay, "oncompletetarget", minion.gameObject, "oncomplete", "Respawn"));
+			// Respawn minionRespawnDelay seconds later: Invoke, since a tween would not run on the
+			// minion once Hide deactivates it.
+			minion.DelayedRespawn(minionRespawnDelay);
 		}
 		
 		if(mode == CIRCLE && circleMinionRespawn) {
-			iTween.FadeTo(minion.gameObject, iTween.Hash("alpha", 0, "time", 0, "delay", minionRespawnDelay, "oncompletetarget", minion.gameObject, "oncomplete", "Respawn"));
+			minion.DelayedRespawn(minionRespawnDelay);
 		}
 		
 		// In the minigame a kill only fills the next score slot and gives no rage. Once no active

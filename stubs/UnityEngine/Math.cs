@@ -211,7 +211,8 @@ namespace UnityEngine
 		public static float Exp(float p) => (float)Math.Exp(p);
 		public static float Log(float f) => (float)Math.Log(f);
 		public static float Log10(float f) => (float)Math.Log10(f);
-		public static float Ceil(float f) => (float)Math.Ceiling(f);
+		// + 0f turns -0 into 0: Unity's runtime prints -0f as "0", .NET as "-0" (a timer at its last fraction of a second).
+		public static float Ceil(float f) => (float)Math.Ceiling(f) + 0f;
 		public static float Floor(float f) => (float)Math.Floor(f);
 		public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
 		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
