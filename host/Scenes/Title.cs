@@ -21,6 +21,7 @@ public static partial class Scenes
 		title.labelPress = labels;
 		Fill(title, ("switchPress", 2), ("switchLR", 2), ("switchPressImg", 4));
 		title.textKeys.text = "P1: WASD J K L   P2: ARROWS KEYPAD 1 2 3";
+		title.textBot.text = "BOT JOINS IN";	// expo: over the countdown once one side is ready
 		foreach (Component c in new Component[] { title.textBot, title.textCountdown, title.textDemo, title.switchPress[0], title.switchPress[1] })
 			c.gameObject.SetActive(false);
 		foreach (GameObject go in new[] { title.bgBlack, title.coverBlack, title.logoRensarex, title.logoAlvaren, title.switchLR[0], title.switchLR[1] })
