@@ -5,6 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>TextData's language groups, which pick sizes, fonts and layout per language.</summary>
+	[Collection("in-process engine")]	// the stand-in engine is static: tests that run it in this process take turns
 	public class TextDataTests
 	{
 		static TextData Make(string language)
