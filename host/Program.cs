@@ -68,7 +68,7 @@ public static class Program
 
 	static KeyCode Key(string name) => Enum.Parse<KeyCode>(name, true);
 
-	/// <summary>Prints what the screen shows: the scene, each active text and each active sprite.</summary>
+	/// <summary>Prints what the screen shows: the scene, each active text and each active sprite (marked when fully transparent).</summary>
 	static void Show(TextWriter output)
 	{
 		output.WriteLine("in scene " + Engine.ActiveScene);
@@ -79,7 +79,7 @@ public static class Program
 			if (t != null && t.enabled) output.WriteLine("text " + go.name + " " + Position(go) + ": " + t.text.Replace("\n", "\\n"));
 			SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
 			if (sr != null && sr.enabled && sr.sprite != null)
-				output.WriteLine("sprite " + go.name + " " + Position(go) + ": " + sr.sprite.name);
+				output.WriteLine("sprite " + go.name + " " + Position(go) + ": " + sr.sprite.name + (sr.color.a == 0 ? " (alpha 0)" : ""));
 		}
 	}
 }

@@ -8,6 +8,8 @@ using System.Collections.Generic;
 /// Smash: SetSmashState(2) holds it, (3) releases it; for smashActive seconds a ball in the zone
 /// is struck toward the enemy side at power (initPower, + addPower per hit), aimed by the vertical
 /// input held at release; then smashCooldown.
+/// Ultra (SetUltra, run by Gameplay for ultraDuration): 2 power ball and 8 invisible ball on its strikes, 3 air smash,
+/// 4 doppelganger, 6 wind, 7 book walls, 9 black holes; 10 (Raden) performs one of 0..9 at random (radenUltra).
 /// </summary>
 public class Character : MonoBehaviour {
 	public const int SMASH_IDLE = 0;
@@ -373,6 +375,7 @@ public class Character : MonoBehaviour {
 				airSmashVfx.Begin();
 			} else if(u == 4) {
 				doppelganger = Instantiate(AssetManager.instance.charPre).GetComponent<Character>();
+				doppelganger.name = "doppelganger";
 				doppelganger.InitDoppel(this);
 			} else if(u == 6) {
 				MakeWind(Wind.GLOBAL);
@@ -411,9 +414,8 @@ public class Character : MonoBehaviour {
 
 	// Budi: a GLOBAL wind covering the arena, or a MINI gust. No prefab exists, so it is built here.
 	void MakeWind(int type) {
-		GameObject go = new GameObject("Wind");
+		GameObject go = new GameObject("wind");
 		go.transform.position = new Vector2(0, Constant.ARENAMIDY);
-		go.AddComponent<SpriteRenderer>();
 		go.AddComponent<Rigidbody2D>();
 		BoxCollider2D box = go.AddComponent<BoxCollider2D>();
 		box.isTrigger = true;
@@ -424,7 +426,7 @@ public class Character : MonoBehaviour {
 	// Yayuk: true places a book wall just ahead; false shatters them all.
 	public void SummonBookWall(bool on) {
 		if(on) {
-			GameObject wall = new GameObject("BookWall");
+			GameObject wall = new GameObject("bookWall");
 			wall.transform.position = new Vector2(transform.position.x + team.id * (collWidth / 2 + 1), transform.position.y);
 			SpriteRenderer wsr = wall.AddComponent<SpriteRenderer>();
 			wsr.sprite = bookWallSprite;
