@@ -1,5 +1,5 @@
 // Gameplay: the match. The arena is 48 x 23.2 units (y -13.5..9.7), the HUD sits above it; prefabs are inactive
-// templates whose clones come out active. Started as the first scene, it sets up a match itself (PlayFromScene).
+// templates whose clones come out active.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +14,6 @@ public static partial class Scenes
 	static void BuildGameplay()
 	{
 		GameObject cam = MainCamera(13.5f).gameObject;
-		if (GameData.instance == null) Obj("PlayFromScene").AddComponent<PlayFromScene>();	// the first scene: the persistent objects are not awake yet
 		VfxPool();
 
 		// 22 sprites by character id * 2 + team idx (minion animators, rage faces, avatars, mugshots use the same scheme).
@@ -210,52 +209,5 @@ public static partial class Scenes
 		Fill(canvas.textPress, ("sprites", 2));
 		canvas.textPress.GetComponent<SpriteRenderer>().sprite = canvas.textPress.sprites[0];
 		return canvas;
-	}
-
-	/// <summary>
-	/// Play-from-scene, as pressing Play on the Gameplay scene in the editor: only when Gameplay is the first scene.
-	/// It loads the save as Opening does, then sets up what CharSelect (a 1v1 of the two keyboard players) or ArcadeEnemy
-	/// (the bonus stage) would leave, from the environment variable GAMEPLAY_SETUP "mode background maxScore charId…"
-	/// (default "0 0 2 0 1"): mode -2 (MINIGAME) is the arcade bonus stage, the arcade player alone with maxScore 1.
-	/// </summary>
-	class PlayFromScene : MonoBehaviour
-	{
-		void Awake()
-		{
-			SaveData.instance.Load();
-			if (SaveData.instance.data == null) SaveData.instance.ResetData();
-			SaveData.instance.dataLoaded = true;
-
-			string setup = Environment.GetEnvironmentVariable("GAMEPLAY_SETUP");
-			int[] v = (string.IsNullOrWhiteSpace(setup) ? "0 0 2 0 1" : setup).Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
-			GameData data = GameData.instance;
-			data.gameMode = v[0];
-			Background.instance.SetId(v[1]);
-			data.maxScore = v[2];
-			data.players[0] = new List<Controller>();
-			data.players[1] = new List<Controller>();
-			Controller.lastActiveCon = data.controllers[0];	// the arcade player follows it; the menus' presses would have set it
-
-			if (v[0] == Gameplay.MINIGAME)
-			{
-				data.isArcade = true;
-				data.maxScore = 1;
-				Add(0, data.CreateArcadeController(), v[3]);
-			}
-			else
-			{
-				Add(0, data.controllers[0], v[3]);
-				Add(1, data.controllers[1], v[4]);
-			}
-		}
-
-		static void Add(int team, Controller con, int charId)
-		{
-			con.teamId = team == 0 ? 1 : -1;
-			con.charId = charId;
-			con.playerNumber = team + 1;
-			con.selectedBGMType = con.BgmType[0];
-			GameData.instance.players[team].Add(con);
-		}
 	}
 }

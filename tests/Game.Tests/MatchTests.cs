@@ -8,7 +8,7 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// The match, played through the start program: versus through the menus, P1 AKIFU (W/A/S/D, J smash, K dash) on the left
-	/// against P2 TUMINI (arrows, Comma smash, Period confirm) on the right; the bonus stage from the Gameplay scene itself.
+	/// against P2 TUMINI (arrows, Comma smash, Period confirm) on the right; the bonus stage through the arcade.
 	/// </summary>
 	public class MatchTests
 	{
@@ -27,14 +27,12 @@ namespace Game.Tests
 			"wait 3;press Return;wait 3;press Space;wait 4;" + Keys("S;K;wait 3.5;" + settings + ";K;wait 4;A;RightArrow;K;wait 2.5;"
 			+ planet + ";K;wait 3.2;" + chars) + "wait 1.1;";
 
-		/// <summary>Plays with a save where ROBIN has an arcade win (so Neptune is open); setup, for the Gameplay scene started by itself.</summary>
-		static GameRun Play(string commands, string setup = null)
+		/// <summary>Plays with a save where ROBIN has an arcade win (so Neptune is open).</summary>
+		static GameRun Play(string commands)
 		{
 			var game = new GameRun();
 			File.WriteAllText(Path.Combine(game.SaveDir, "save_data.json"), "{\"language\":\"en\",\"firstBoot\":true,\"charWin\":[false,false,false,false,true,false,false,false,false,false]}");
-			Environment.SetEnvironmentVariable("GAMEPLAY_SETUP", setup);
-			try { game.Play(commands, setup == null ? "" : "Gameplay"); }
-			finally { Environment.SetEnvironmentVariable("GAMEPLAY_SETUP", null); }
+			game.Play(commands);
 			Assert.DoesNotContain("Exception", game.Errors);
 			return game;
 		}
@@ -161,15 +159,20 @@ namespace Game.Tests
 		[Fact]
 		public void TheBonusStageSendsWavesOfMinionsFillsTheScoreIconsAndGoesOn()
 		{
-			// The arcade's bonus stage (MINIGAME, AKIFU) from the Gameplay scene: the straight ball kills the minions in its
-			// row; arcadeRage is 50 * killed / all 14.
-			using var game = Play(Smash + "wait 1;show;wait 25;show;wait 12", "-2 0 1 0");
-			string[] s = Shows(game);
-			Assert.Equal(4, Count(s[0], "minion"));	// the first wave
-			Assert.Equal(14, Count(s[0], "miniScore"));
-			Assert.Equal(2, s[1].Split('\n').Count(l => l.EndsWith("miniScoreKilled")));
-			Assert.Equal(12, s[1].Split('\n').Count(l => l.EndsWith("miniScoreSurvived")));
-			Assert.Equal(new[] { "Gameplay", "ArcadeEnemy" }, game.Scenes);
+			// The arcade's bonus stage (MINIGAME) in the arcade run of ArcadeTests: DJARWANI alone on his planet (Mars), one score
+			// slot for each of the 14 minions of all waves; each ends killed or survived, then the rival comes.
+			string[] v = ArcadeTests.Run.Value.visits;
+			int bonus = Array.FindIndex(v, x => x.StartsWith("ArcadeEnemy") && x.Contains("textName (10, -6): BONUS STAGE"));
+			string[] s = v[bonus + 1].Split("in scene ").Skip(1).ToArray();
+			Assert.All(s, show => Assert.Equal(14, Count(show, "miniScore")));
+			Assert.All(s, show => Assert.Equal(1, Count(show, "character")));
+			Assert.Contains("sprite Background (0, 0): sprites1", s[0]);
+			Assert.Equal(4, s.Select(show => Count(show, "minion")).First(n => n > 0));	// the first wave
+			string[] slots = s[^1].Split('\n').Where(l => l.StartsWith("sprite miniScore")).ToArray();
+			Assert.Equal(14, slots.Count(l => l.EndsWith("miniScoreKilled") || l.EndsWith("miniScoreSurvived")));
+			Assert.Contains(slots, l => l.EndsWith("miniScoreKilled"));
+			Assert.StartsWith("ArcadeEnemy", v[bonus + 2]);
+			Assert.Contains("textName (10, -6): BRODIN", v[bonus + 2]);
 		}
 
 		[Theory]
