@@ -44,7 +44,6 @@ public class ArcadeEnemy : MonoBehaviour {
 		} else {
 			Controller bot = data.CreateBotController();
 			bot.teamId = -1;
-			bot.playerNumber = 2;
 			bot.charId = enemy;
 			// ULTRA plays as the bot fights do; NORMAL at the level a versus bot starts at.
 			bot.botLevel = data.arcadeDifficulty == GameData.L_ULTRA ? 5 : 1;

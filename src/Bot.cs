@@ -87,7 +87,7 @@ public class Bot
 
         // In 1v1 both set-direction children use SETDIR; in 2v2 the second uses the role-based
         // SETDIR2.
-        if (team.chars.Count == 1)
+        if (team.players.Count == 1)
             actionSetDirMatch = new TreeNode(this, TreeNode.ACTION, ChangeDir.SETDIR); //1v1
         else
             actionSetDirMatch = new TreeNode(this, TreeNode.ACTION, ChangeDir.SETDIR2); //2v2
@@ -126,6 +126,7 @@ public class Bot
         enemyPos = enemy.transform.position;
         charPos = chara.transform.position;
 
+        enemyTeamHp = enemyTeam.hp;
         if (game.mode == 4)
             enemyGoalPos = enemyTeam.goal.transform.position;
 

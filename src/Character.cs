@@ -126,7 +126,7 @@ public class Character : MonoBehaviour {
 		coll.size = new Vector2(collWidth, collHeight);
 		coll.offset = new Vector2(collOffsetX * team.id, collOffsetY);
 
-		if(Constant.DEBUGMODE && debugLine != null) {
+		if(Constant.DEBUGMODE) {
 			debugLine.sortingLayerName = "UI";
 			debugLine.positionCount = 5;
 			float x = coll.offset.x, y = coll.offset.y, w = collWidth / 2, h = collHeight / 2;

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,17 +7,9 @@ using UnityEngine.UI;
 /// </summary>
 public class TextComponent : MonoBehaviour
 {
+	// Set in the scene: the text's Outline and plain Shadow effects, in order.
 	public Outline[] outline;	// at least 2
 	public Shadow[] shadow;		// at least 3
-
-	// When not set, they are the Outline and plain Shadow components on this object, in order.
-	void Awake()
-	{
-		if (outline == null || outline.Length == 0)
-			outline = GetComponents<Outline>();
-		if (shadow == null || shadow.Length == 0)
-			shadow = Array.FindAll(GetComponents<Shadow>(), s => !(s is Outline));
-	}
 
 	public void Setting(int size)
 	{

@@ -380,22 +380,6 @@ public class Title : MonoBehaviour {
 				iTween.FadeTo(coverWhite, iTween.Hash("alpha", 0, "time", 0.1f, "delay", 0.1f));
 				Close("StageSelect", 1.0f);
 			}
-
-			if (Input.anyKeyDown)
-			{
-				idleTime = 0f;
-			}
-			else
-			{
-				idleTime += Time.deltaTime;
-				if (idleTime >= GameData.instance.data.gameplay.botBattleDelay)
-				{
-					GameData.instance.gameMode = -1;
-					SoundManager.instance.FadeOutBgm(1.0f);
-					GameData.instance.isAttractMode = true;
-					Close("Gameplay", 0.2f);
-				}
-			}
 		}
 		else
 		{

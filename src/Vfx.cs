@@ -15,10 +15,6 @@ public class Vfx : MonoBehaviour {
 		isActive = true;
 		gameObject.SetActive(true);
 
-		foreach(ParticleSystem ps in GetComponentsInChildren<ParticleSystem>()) {
-			ps.Play();
-		}
-
 		CancelInvoke("End");
 		if(lifetime > 0) {
 			Invoke("End", lifetime);

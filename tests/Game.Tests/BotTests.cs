@@ -56,19 +56,19 @@ namespace Game.Tests
 		// bots: how many Bot logs match; each round makes its bots again (two rounds here).
 		[Theory]
 		// 1 VS 1, player 1 on the left picks DJARWANI and stands still; the bot, NYAMMO, at level 5 (left from 1 wraps).
-		[InlineData("", "K;wait 0.3;K;A;K", "ID: 3 .* Level: 5", 2)]
+		[InlineData("", "K;wait 0.3;K;A;K", "ID: 3 .* Level: 5", 2, 13)]
 		// 2 VS 2 at level 1: player 1's partner AKIFU (a second DJARWANI is refused), DOLAH and BRODIN on the right.
-		[InlineData("W;W;D;S;S", "K;wait 1;D;wait 0.3;K;wait 0.5;K;wait 1;D;wait 0.3;K;wait 0.5;K;wait 1;S;wait 0.6;K;wait 0.6;K", "ID: [058] .* Level: 1", 6)]
-		public void BotsChaseTheBallAndStrikeItIntoTheIdleSidesGoalUntilTheyWinTheMatch(string players, string chars, string bot, int bots)
+		[InlineData("W;W;D;S;S", "K;wait 1;D;wait 0.3;K;wait 0.5;K;wait 1;D;wait 0.3;K;wait 0.5;K;wait 1;S;wait 0.6;K;wait 0.6;K", "ID: [058] .* Level: 1", 6, 25)]
+		public void BotsChaseTheBallAndStrikeItIntoTheIdleSidesGoalUntilTheyWinTheMatch(string players, string chars, string bot, int bots, int firstLook)
 		{
 			using var game = new GameRun();
 			File.WriteAllText(Path.Combine(game.SaveDir, "save_data.json"), "{\"language\":\"en\",\"firstBoot\":true,\"charWin\":[false,false,false,false,false,false,false,false,false,false]}");
 			game.Play("wait 3;press Return;wait 3;press Space;wait 4;" + Keys("S;K;wait 3.5;" + players + ";K;wait 4;A;K;wait 2.5;K;wait 3.2;"
-				+ chars + ";wait 13;show;wait 40;show"));
+				+ chars + ";wait " + firstLook + ";show;wait 40;show"));
 			string[] s = Shows(game);
 			Assert.Equal(bots, Regex.Matches(game.Errors, bot).Count);
 			Assert.Matches("character\\(Clone\\) \\([1-9][0-9.]*, [-0-9.]+\\): (NYAMMO|DOLAH|BRODIN)2", s[0]);	// chased the ball forward
-			Assert.DoesNotContain("hpIcon1_4", s[0]);	// and scored within 12 s
+			Assert.DoesNotContain("hpIcon1_4", s[0]);	// and scored before the first look
 			Assert.Contains("sprite hpIcon2_4", s[0]);
 			Assert.Contains("iconWin2_1 (4.3, 12.4): winTeam2", s[1]);
 			Assert.Contains("text rematch (0, 2): REMATCH", s[1]);

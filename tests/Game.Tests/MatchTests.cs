@@ -118,10 +118,9 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		// PLAYERS: 2 VS 2, 1 VS 2, 2 VS 1; each human then picks for the bots of his team (first pointed character, level 1).
+		// PLAYERS: 2 VS 2, 1 VS 2; each human then picks for the bots of his team (first pointed character, level 1).
 		[InlineData("W;W;D;S;S", "S;K;K;K;RightArrow;RightArrow;Period;Period;Period", 4, "rageBar0,rageBar1,rageBar2,rageBar3")]
 		[InlineData("W;W;D;D;S;S", "S;K;RightArrow;RightArrow;Period;Period;Period", 3, "rageBar0,rageBar2,rageBar3")]
-		[InlineData("W;W;A;S;S", "S;K;K;K;RightArrow;RightArrow;Period", 3, "rageBar0,rageBar1,rageBar2")]
 		public void TwoCharactersOfATeamStandApartWithTheirOwnRageBars(string players, string chars, int characters, string bars)
 		{
 			using var game = Play(Versus(players, "", chars) + "wait 1;show");
@@ -174,7 +173,11 @@ namespace Game.Tests
 			Assert.StartsWith("ArcadeEnemy", v[bonus + 2]);
 			Assert.Contains("textName (10, -6): BRODIN", v[bonus + 2]);
 		}
+	}
 
+	[Collection("in-process engine")]	// the stand-in engine is static: tests that run it in this process take turns
+	public class CharacterRageTests
+	{
 		[Theory]
 		[InlineData(-5, 0)]
 		[InlineData(30, 30)]

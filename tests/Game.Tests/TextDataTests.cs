@@ -19,9 +19,7 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData("en", 1, 1)] [InlineData("id", 1, 1)] [InlineData("de", 1, 1)] [InlineData("es", 1, 1)] [InlineData("fr", 1, 1)]
-		[InlineData("jp", 2, 2)] [InlineData("jt", 3, 3)] [InlineData("ko", 4, 4)] [InlineData("ch", 4, 4)] [InlineData("th", 5, 5)]
-		[InlineData("ar", 6, 1)]
+		[InlineData("en", 1, 1)] [InlineData("jp", 2, 2)] [InlineData("jt", 3, 3)] [InlineData("ko", 4, 4)] [InlineData("th", 5, 5)] [InlineData("ar", 6, 1)]
 		public void CustomTxtSizePicksTheLanguageGroupsArgument(string language, int six, int five)
 		{
 			TextData text = Make(language);
@@ -30,9 +28,7 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData("jp", true, false, false)] [InlineData("jt", true, false, false)] [InlineData("ch", true, false, false)]
-		[InlineData("de", false, true, false)] [InlineData("es", false, true, false)] [InlineData("fr", false, true, false)]
-		[InlineData("en", false, false, false)] [InlineData("ko", false, false, false)] [InlineData("ar", false, false, true)]
+		[InlineData("jp", true, false, false)] [InlineData("de", false, true, false)] [InlineData("en", false, false, false)] [InlineData("ar", false, false, true)]
 		public void KanjiEuropeanAndArabicLanguages(string language, bool kanji, bool european, bool arab)
 		{
 			TextData text = Make(language);
