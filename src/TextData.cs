@@ -30,8 +30,9 @@ public class TextData : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Synchronous: callers read data and the fonts right after it. GameData.UpdateCharDict is not
-	/// called, so charDict keeps its keys AKIFU..RADEN, and rivalDialogue names its characters by them.
+	/// Synchronous: callers read data and the fonts right after it. The first load also renames
+	/// charDict's keys to the characters' names in this text (GameData.UpdateCharDict), by which
+	/// rivalDialogue names its speakers.
 	/// </summary>
 	public void LoadTextData()
 	{
@@ -44,6 +45,7 @@ public class TextData : MonoBehaviour
 		data = json.data;
 		charData = json.charData;
 
+		GameData.instance.UpdateCharDict();
 		currentFont = fonts[LanguageGroup()];
 		currentStoryFont = storyFonts[LanguageGroup()];
 	}
@@ -154,7 +156,7 @@ public class TextStoryJson
 [Serializable]
 public class TextRivalJson
 {
-	// charDict keys of the two speakers; texts alternate between them, characters[0] first.
+	// charDict keys (the characters' names) of the two speakers; texts alternate between them, characters[0] first.
 	public string[] characters;
 	public string[] texts;
 }
