@@ -17,9 +17,9 @@ public static partial class Scenes
 		gameData.controlPre = controlPre;
 
 		Keep<SaveData>("SaveData");
-		Fill(Keep<TextData>("TextData"), ("fonts", 6), ("storyFonts", 6));
-		Fill(Keep<SoundManager>("SoundManager"), ("sfxVoice", 13));
-		ScreenTransititon st = Fill(Keep<ScreenTransititon>("ScreenTransititon"), ("howToSprites", 4));
+		Keep<TextData>("TextData", ("fonts", 6), ("storyFonts", 6));
+		Keep<SoundManager>("SoundManager", ("sfxVoice", 13));
+		ScreenTransititon st = Keep<ScreenTransititon>("ScreenTransititon", ("howToSprites", 4));
 		st.howTo.gameObject.SetActive(false);
 		GameObject bg = Obj("Background", null, typeof(SpriteRenderer));
 		Object.DontDestroyOnLoad(bg);
@@ -30,10 +30,10 @@ public static partial class Scenes
 		Keep<TimeScale>("TimeScale");
 	}
 
-	static T Keep<T>(string name) where T : Component
+	static T Keep<T>(string name, params (string field, int size)[] sizes) where T : Component
 	{
 		GameObject go = Obj(name);
 		Object.DontDestroyOnLoad(go);
-		return Fill(go.AddComponent<T>());
+		return Fill(go.AddComponent<T>(), sizes);
 	}
 }
