@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -10,10 +11,6 @@ namespace Game.Tests
 	[Collection("in-process engine")]	// the stand-in engine is static: tests that run it in this process take turns
 	public class BotTests
 	{
-		static string Keys(string keys) =>
-			string.Concat(keys.Split(';', System.StringSplitOptions.RemoveEmptyEntries).Select(k => k.StartsWith("wait") || k == "show" ? k + ";" : "press " + k + ";wait 0.3;"));
-
-		static string[] Shows(GameRun game) => game.Output.Split("in scene ").Skip(1).ToArray();
 
 		static Character Chara(Gameplay game, int side, int id, Vector2 pos)
 		{
@@ -62,10 +59,10 @@ namespace Game.Tests
 		public void BotsChaseTheBallAndStrikeItIntoTheIdleSidesGoalUntilTheyWinTheMatch(string players, string chars, string bot, int bots, int firstLook)
 		{
 			using var game = new GameRun();
-			File.WriteAllText(Path.Combine(game.SaveDir, "save_data.json"), "{\"language\":\"en\",\"firstBoot\":true,\"charWin\":[false,false,false,false,false,false,false,false,false,false]}");
+			game.WriteSave();
 			game.Play("wait 3;press Return;wait 3;press Space;wait 4;" + Keys("S;K;wait 3.5;" + players + ";K;wait 4;A;K;wait 2.5;K;wait 3.2;"
 				+ chars + ";wait " + firstLook + ";show;wait 40;show"));
-			string[] s = Shows(game);
+			string[] s = game.Shows;
 			Assert.Equal(bots, Regex.Matches(game.Errors, bot).Count);
 			Assert.Matches("character\\(Clone\\) \\([1-9][0-9.]*, [-0-9.]+\\): (NYAMMO|DOLAH|BRODIN)2", s[0]);	// chased the ball forward
 			Assert.DoesNotContain("hpIcon1_4", s[0]);	// and scored before the first look
@@ -82,7 +79,7 @@ namespace Game.Tests
 			// Language, then the title left alone for its botBattleDelay (15 s); the first round runs out of time.
 			// A key in its second round goes back to the title; the next bot match, left alone, ends at Opening.
 			game.Play("wait 3;press Return;wait 2;press K;wait 20;show;wait 110;show;press Space;wait 18;show;wait 300");
-			string[] s = Shows(game);
+			string[] s = game.Shows;
 			Assert.Equal(new[] { "Title", "Gameplay", "Gameplay", "Title", "Gameplay", "Gameplay", "Opening", "Title" }, game.Scenes[2..10]);
 			Assert.Contains("sprite textPress (0, -10): sprites0", s[0]);
 			Assert.Equal(2, Regex.Matches(s[0], "pointerCPU").Count);

@@ -23,13 +23,11 @@ namespace Game.Tests
 			}
 			string data = Path.Combine(to, "GameData", "game_data.json");
 			File.WriteAllText(data, File.ReadAllText(data).Replace("\"" + flag + "\": false", "\"" + flag + "\": true"));
-			string wins = string.Join(",", Enumerable.Repeat(allWins ? "true" : "false", 10));
-			File.WriteAllText(Path.Combine(game.SaveDir, "save_data.json"), "{\"language\":\"en\",\"firstBoot\":true,\"charWin\":[" + wins + "]}");
+			game.WriteSave(allWins ? Enumerable.Range(0, 10).ToArray() : new int[0]);
 			args = "--resources \"" + to + "\"";
 			return game;
 		}
 
-		static string[] Shows(GameRun game) => game.Output.Split("in scene ").Skip(1).ToArray();
 
 		[Fact]
 		public void TheCountdownAfterTheFirstReadySideFillsTheOtherWithABotAndGoesToStageSelect()
@@ -38,7 +36,7 @@ namespace Game.Tests
 			// F6 (platform PC to XBOX); player 1 readies with confirm (K); F6 (PS4) redraws only the unready label; nobody takes
 			// the right side; StageSelect's first planet, then CharSelect.
 			game.Play(ToTitle + "show;press F6;press K;press F6;wait 1.1;show;wait 4;show;wait 4;press K;wait 3.2;show", args);
-			string[] s = Shows(game);
+			string[] s = game.Shows;
 			Assert.Contains("text textVersion (0, 0): VER.1.0.0.EXPO", s[0]);
 			Assert.Contains("sprite labelPress0 (-10, -6): sprites6", s[1]);	// the ready picture
 			Assert.Contains("sprite labelPress1 (10, -6): sprites3", s[1]);	// PS4's right prompt
@@ -60,8 +58,8 @@ namespace Game.Tests
 			// a key past the how-to screen; P1 wins both rounds (maxScore 2): Thanks about 30 s after the second smash.
 			game.Play(ToTitle + "press K;wait 0.5;press Period;wait 5;press K;wait 3.2;press S;wait 0.3;press K;wait 0.3;"
 				+ "press RightArrow;wait 0.3;press RightArrow;wait 0.3;press Period;wait 3.5;press K;wait 1;" + Smash + "wait 40;" + Smash + "wait 31.5;show;wait 6;show", args);
-			Assert.Contains("text textThanks (0, 0): THANK YOU FOR PLAYING!", Shows(game)[^2]);
-			Assert.Contains("sprite logoRensarex", Shows(game)[^1]);	// the title comes back with its splash
+			Assert.Contains("text textThanks (0, 0): THANK YOU FOR PLAYING!", game.Shows[^2]);
+			Assert.Contains("sprite logoRensarex", game.Shows[^1]);	// the title comes back with its splash
 			Assert.Equal(new[] { "Title", "StageSelect", "CharSelect", "Gameplay", "Gameplay", "Thanks", "Title" }, game.Scenes[^7..]);
 			Assert.DoesNotContain("Exception", game.Errors);
 		}
@@ -73,7 +71,7 @@ namespace Game.Tests
 			// Versus with the defaults, P1 on the left; left of Earth; past the planet, down-left from slot 0 (RADEN's slot).
 			game.Play(ToTitle + "show;press Space;wait 4;press S;wait 0.3;press K;wait 3.5;press K;wait 4;press A;wait 0.3;press K;wait 2.5;"
 				+ "press A;wait 0.3;show;press D;wait 0.3;press K;wait 3.2;press A;wait 0.3;press A;wait 0.3;press S;wait 0.3;show", args);
-			string[] s = Shows(game);
+			string[] s = game.Shows;
 			Assert.Contains("text textVersion (0, 0): VER.1.0.0.DEMO", s[0]);
 			Assert.Contains("text planetName (0, -5): SATURN", s[1]);
 			Assert.Contains("text textName0 (-14, -4): BUDI", s[2]);
@@ -86,7 +84,7 @@ namespace Game.Tests
 			using var game = new GameRun();
 			// Y during the splash does nothing; then Smash1 (J) readies the left side and O the right one.
 			game.Play("wait 1;show;press Y;wait 7;show;press J;wait 0.3;show;press O;wait 0.3;show", "MainMenuExpo");
-			string[] s = Shows(game);
+			string[] s = game.Shows;
 			Assert.Contains("sprite logoRensarex (0, 0): logoRensarex", s[0]);
 			Assert.Contains("sprite labelPress0 (-10, -6): sprites0", s[1]);
 			Assert.Contains("sprite labelPress0 (-10, -6): sprites2", s[2]);

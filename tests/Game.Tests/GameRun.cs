@@ -34,6 +34,20 @@ namespace Game.Tests
 			return Output;
 		}
 
+		/// <summary>Commands that press each key of a ';'-separated list and wait 0.3 s after it; waits and shows pass as they are.</summary>
+		public static string Keys(string keys) => string.Concat(keys.Split(';', StringSplitOptions.RemoveEmptyEntries)
+			.Select(k => k.StartsWith("wait") || k == "show" ? k + ";" : "press " + k + ";wait 0.3;"));
+
+		/// <summary>A save with English chosen and arcade wins for the given characters.</summary>
+		public void WriteSave(params int[] wins)
+		{
+			string charWin = string.Join(",", Enumerable.Range(0, 10).Select(i => wins.Contains(i) ? "true" : "false"));
+			File.WriteAllText(Path.Combine(SaveDir, "save_data.json"), "{\"language\":\"en\",\"firstBoot\":true,\"charWin\":[" + charWin + "]}");
+		}
+
+		/// <summary>What each `show` printed, in order.</summary>
+		public string[] Shows => Output.Split("in scene ").Skip(1).ToArray();
+
 		/// <summary>The scenes loaded, in order.</summary>
 		public string[] Scenes => Output.Split('\n').Where(l => l.StartsWith("scene ") && !l.Contains(" is not built")).Select(l => l.Substring(6).Trim()).ToArray();
 

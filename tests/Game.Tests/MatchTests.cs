@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -14,9 +15,6 @@ namespace Game.Tests
 	{
 		// Once the round has started, P1 walks up to the ball and smashes it straight at the enemy's minions.
 		const string Smash = "wait 5;hold D;wait 0.5;release D;press J;";
-
-		static string Keys(string keys) => string.Concat(keys.Split(';', StringSplitOptions.RemoveEmptyEntries)
-			.Select(k => k.StartsWith("wait") ? k + ";" : "press " + k + ";wait 0.3;"));
 
 		/// <summary>
 		/// From a start to the match: main menu Versus, the battle settings' keys, PROCEED; P1 joins the left team and P2 the
@@ -31,13 +29,12 @@ namespace Game.Tests
 		static GameRun Play(string commands)
 		{
 			var game = new GameRun();
-			File.WriteAllText(Path.Combine(game.SaveDir, "save_data.json"), "{\"language\":\"en\",\"firstBoot\":true,\"charWin\":[false,false,false,false,true,false,false,false,false,false]}");
+			game.WriteSave(4);
 			game.Play(commands);
 			Assert.DoesNotContain("Exception", game.Errors);
 			return game;
 		}
 
-		static string[] Shows(GameRun game) => game.Output.Split("in scene ").Skip(1).ToArray();
 
 		/// <summary>How many active sprites or texts whose object name starts so a show lists.</summary>
 		static int Count(string show, string name) => show.Split('\n').Count(l => l.StartsWith("sprite " + name) || l.StartsWith("text " + name));
@@ -47,7 +44,7 @@ namespace Game.Tests
 		{
 			// Each pass hits the two minions in the ball's row, then, once they are dead, the goal behind them.
 			using var game = Play(Versus() + Smash + "wait 8;show;wait 6;show;wait 10.5;show;wait 3");
-			string[] s = Shows(game);
+			string[] s = game.Shows;
 			Assert.Equal(18, Count(s[0], "minion"));
 			Assert.Equal(4, Count(s[0], "hpIcon2_"));
 			Assert.Equal(5, Count(s[0], "hpIcon1_"));
@@ -69,7 +66,7 @@ namespace Game.Tests
 		public void TimeRunningOutGivesTheRoundByHpOrScoresADraw(string settings, string planet, string commands, string atTheEnd, string after)
 		{
 			using var game = Play(Versus(settings, planet) + commands);
-			string[] s = Shows(game);
+			string[] s = game.Shows;
 			foreach (string part in atTheEnd.Split(',')) Assert.Contains(part, s[0]);
 			Assert.Contains(after, s[^1]);
 		}
@@ -78,7 +75,7 @@ namespace Game.Tests
 		public void AMatchWonAtMaxScoreShowsTheEndMenuAndRematchStartsAgain()
 		{
 			using var game = Play(Versus("W;A;S") + Smash + "wait 32;show;press K;wait 2;show");
-			string[] s = Shows(game);
+			string[] s = game.Shows;
 			Assert.Contains("text rematch (0, 2): REMATCH", s[0]);
 			Assert.Contains("text returnMenu (0, -2): MAIN MENU", s[0]);
 			Assert.Contains("sprite iconWin1_0 (-3, 12.4): winTeam1", s[0]);
@@ -92,7 +89,7 @@ namespace Game.Tests
 		public void PauseFreezesTheMatchUntilResumedAndCanLeaveIt()
 		{
 			using var game = Play(Versus() + Smash + "wait 0.5;press Escape;wait 0.5;show;wait 2;show;press K;wait 0.5;show;press Escape;wait 1;press S;wait 0.3;press K;wait 1");
-			string[] s = Shows(game);
+			string[] s = game.Shows;
 			Assert.Contains("text rematch (0, 2): RESUME", s[0]);
 			Assert.Equal(s[0], s[1]);	// nothing moved, the timer stood still
 			Assert.Equal(0, Count(s[2], "rematch"));
@@ -110,7 +107,7 @@ namespace Game.Tests
 		public void EachModePlacesItsGoalsAndMinions(string planet, string goal, int goals, string expected)
 		{
 			using var game = Play(Versus("", planet) + "wait 1;show");
-			string s = Shows(game)[0];
+			string s = game.Shows[0];
 			Assert.Equal(goals, Count(s, goal));
 			Assert.Equal(20, Count(s, "minion"));
 			Assert.Contains(expected, s);
@@ -124,7 +121,7 @@ namespace Game.Tests
 		public void TwoCharactersOfATeamStandApartWithTheirOwnRageBars(string players, string chars, int characters, string bars)
 		{
 			using var game = Play(Versus(players, "", chars) + "wait 1;show");
-			string s = Shows(game)[0];
+			string s = game.Shows[0];
 			Assert.Equal(characters, Count(s, "character"));
 			Assert.Equal(bars, string.Join(",", s.Split('\n').Where(l => l.StartsWith("sprite rageBar")).Select(l => l.Split(' ')[1])));
 			Assert.Contains(bars.Contains("rageBar1") ? "character(Clone) (-12.5, 3.1): AKIFU1" : "character(Clone) (12.75, 3.1): TUMINI2", s);
@@ -135,7 +132,7 @@ namespace Game.Tests
 		{
 			// RING minions circle their goal, so the straight ball kills one after another: TUMINI gets 10 for each of his, AKIFU 5.
 			using var game = Play(Versus("", "D;D;D;D;D") + Smash + "wait 17;show");
-			string s = Shows(game)[0];
+			string s = game.Shows[0];
 			Assert.Equal(5, s.Split('\n').Count(l => l.StartsWith("sprite minion(Clone) (1") || l.StartsWith("sprite minion(Clone) (2")));
 			Assert.Contains("sprite rageLabel2", s);
 			Assert.Contains("sprite rageBtn2", s);
@@ -148,7 +145,7 @@ namespace Game.Tests
 			// P1 rallies alone, aiming up and down in turn, until the top goal's 3 hp are gone; then time runs out.
 			string rally = string.Concat(Enumerable.Repeat("press J;hold W;wait 0.016;release W;wait 0.08;press J;hold S;wait 0.016;release S;wait 0.08;", 100));
 			using var game = Play(Versus("", "D;D;D;D") + "wait 5;hold D;wait 0.5;release D;" + rally + "wait 76;show");
-			string s = Shows(game)[0];
+			string s = game.Shows[0];
 			Assert.Equal(2, Count(s, "hpIcon2_"));
 			Assert.Contains("sprite iconWin1_0 (-3, 12.4): winTeam1", s);
 			Assert.DoesNotContain("goalCorner(Clone) (22, 6.5)", s);	// shattered

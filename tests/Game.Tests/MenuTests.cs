@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -14,9 +15,6 @@ namespace Game.Tests
 		const string MenuToOptions = "S;S;S;K;wait 3.5;";
 
 		/// <summary>Each key ("S", "K"…) pressed on its own, 0.3 s apart (menus ignore moves for 0.2 s after one); "wait N" kept.</summary>
-		static string Keys(string keys) =>
-			string.Concat(keys.Split(';', System.StringSplitOptions.RemoveEmptyEntries).Select(k => k.StartsWith("wait") ? k + ";" : "press " + k + ";wait 0.3;"));
-
 		static string Save(GameRun game) => File.ReadAllText(Path.Combine(game.SaveDir, "save_data.json")).Replace(" ", "").Replace("\n", "");
 
 		[Theory]
@@ -60,7 +58,7 @@ namespace Game.Tests
 		{
 			using var game = new GameRun();
 			game.Play(FirstToMenu + Keys("S;S;K;wait 2;A") + "show;" + Keys("D;D") + "show;press F6;wait 1;show;" + Keys("L;wait 1"));
-			string[] shows = game.Output.Split("in scene ").Skip(1).ToArray();
+			string[] shows = game.Shows;
 			Assert.Contains("pageText (0, -7): 20 / 20  LOCKED", shows[0]);
 			Assert.Contains("pageText (0, -7): 2 / 20  LOCKED", shows[1]);
 			// The ribbon stays shown in the gallery; its PC icons alternate until F6 picks a pad's.

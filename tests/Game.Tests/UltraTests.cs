@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -18,9 +19,6 @@ namespace Game.Tests
 			"DownArrow", "LeftArrow;LeftArrow;LeftArrow;DownArrow", "LeftArrow;LeftArrow;LeftArrow;LeftArrow", "RightArrow", "RightArrow;RightArrow;DownArrow",
 			"RightArrow;RightArrow;DownArrow;RightArrow" };
 
-		static string Keys(string keys) => string.Concat(keys.Split(';', StringSplitOptions.RemoveEmptyEntries)
-			.Select(k => k.StartsWith("wait") ? k + ";" : "press " + k + ";wait 0.3;"));
-
 		static string Repeat(string commands, int n) => string.Concat(Enumerable.Repeat(commands, n));
 
 		// P2 smashes every 0.6 s.
@@ -30,12 +28,12 @@ namespace Game.Tests
 		static string[] Play(int id, string commands)
 		{
 			using var game = new GameRun();
-			File.WriteAllText(Path.Combine(game.SaveDir, "save_data.json"), "{\"language\":\"en\",\"firstBoot\":true,\"charWin\":[" + Repeat("true,", 9) + "true]}");
+			game.WriteSave(0, 1, 2, 3, 4, 5, 6, 7, 8, 9);
 			game.Play("wait 3;press Return;wait 3;press Space;wait 4;" + Keys("S;K;wait 3.5;K;wait 4;A;RightArrow;K;wait 2.5;D;D;D;D;D;K;wait 3.2;S;K;K;"
 				+ pick[id] + ";Period;Period") + "wait 1.1;wait 5;hold D;wait 0.5;release D;press J;wait 17;" + commands);
 			Assert.DoesNotContain("Exception", game.Errors);
 			Assert.Equal("Gameplay", game.Scenes[^1]);
-			return game.Output.Split("in scene ").Skip(1).ToArray();
+			return game.Shows;
 		}
 
 		static string Line(string show, string name) => show.Split('\n').FirstOrDefault(l => l.StartsWith("sprite " + name + " ")) ?? "";

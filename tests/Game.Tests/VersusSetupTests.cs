@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -15,19 +16,14 @@ namespace Game.Tests
 		// Player 1 (keys A/D) joins the left team, confirm (a bot fills the right), then the first planet.
 		const string ToChars = ToTeams + "press A;wait 0.3;press K;wait 2.5;press K;wait 3.2;";
 
-		static string Keys(string keys) =>
-			string.Concat(keys.Split(';').Select(k => k.StartsWith("wait") || k == "show" ? k + ";" : "press " + k + ";wait 0.3;"));
-
 		/// <summary>A game whose save has the language chosen and the given characters' arcade wins.</summary>
 		static GameRun Game(params int[] wins)
 		{
 			var game = new GameRun();
-			string charWin = string.Join(",", Enumerable.Range(0, 10).Select(i => wins.Contains(i) ? "true" : "false"));
-			File.WriteAllText(Path.Combine(game.SaveDir, "save_data.json"), "{\"language\":\"en\",\"firstBoot\":true,\"charWin\":[" + charWin + "]}");
+			game.WriteSave(wins);
 			return game;
 		}
 
-		static string[] Shows(GameRun game) => game.Output.Split("in scene ").Skip(1).ToArray();
 
 		[Fact]
 		public void BattleSettingsWrapsAndItsFormatReachesTeamSelectAndBackLeadsToTheMenu()
@@ -35,7 +31,7 @@ namespace Game.Tests
 			using var game = Game();
 			// Down from PROCEED wraps to PLAYERS, left from 1 VS 1 wraps to 2 VS 1, up from PLAYERS wraps to PROCEED.
 			game.Play(ToSettings + Keys("S;A;W;K;wait 4;show;L;wait 2.5;L;wait 1.5"));
-			string teams = Shows(game)[0];
+			string teams = game.Shows[0];
 			// 2 VS 1: two slots on the left, one on the right (its second slot is moved off screen).
 			Assert.Contains("text textCom0 (-10, 4): COM", teams);
 			Assert.Contains("text textCom2 (-10, 0): COM", teams);
@@ -51,7 +47,7 @@ namespace Game.Tests
 			using var game = Game();
 			// Player 1 takes the left; player 2 (arrows) cannot join it in 1 VS 1; player 1 moves over to the right.
 			game.Play(ToTeams + Keys("A;LeftArrow;show;D;D;show;K;wait 2.5;K;wait 3.2;show"));
-			string[] shows = Shows(game);
+			string[] shows = game.Shows;
 			Assert.Contains("sprite iconControl(Clone) (-10, 2): iconControlSprites0", shows[0]);
 			Assert.Contains("sprite iconControl(Clone) (0, 0): iconControlSprites1", shows[0]);
 			Assert.Contains("sprite iconControl(Clone) (10, 2): iconControlSprites0", shows[1]);
@@ -80,7 +76,7 @@ namespace Game.Tests
 
 			// Earth, right to Mars and Venus, confirm (refused), right to the random planet, confirm.
 			game.Play(ToTeams + Keys("A;K;wait 2.5;D;D;K;wait 1;show;D;wait 1;show;K;wait 1.5;show"), "--resources \"" + resources + "\"");
-			string[] shows = Shows(game);
+			string[] shows = game.Shows;
 			Assert.StartsWith("StageSelect", shows[0]);
 			Assert.Contains("text planetName (0, -5): LOCKED", shows[0]);
 			Assert.Contains("sprite Background (0, 0): sprites2", shows[0]);
@@ -123,7 +119,7 @@ namespace Game.Tests
 		{
 			using var game = Game();
 			game.Play(ToChars + Keys("D;K;show;L;show;L;wait 1"));
-			string[] shows = Shows(game);
+			string[] shows = game.Shows;
 			Assert.Contains("text textReady0 (-14, -5): READY", shows[0]);
 			Assert.Matches("text textName0 \\(-14, -4\\): [A-Z]+\n", shows[0]);
 			Assert.Contains("sprite mugShot0 (-14, 2): sprites", shows[0]);
@@ -143,7 +139,7 @@ namespace Game.Tests
 				// DJARWANI, music to CHIPTUNE, confirm; then (once the bot's pointer has slid in) right to DOLAH for the bot,
 				// confirm, level left from 1 wraps to 5, confirm.
 				+ Keys("K;D;show;K;wait 0.3;D;K;A;show;K;wait 2;show"));
-			string[] shows = Shows(game);
+			string[] shows = game.Shows;
 			Assert.Contains("text bgmText (-14, -7): CHIPTUNE", shows[0]);
 			Assert.Contains("text textLevel (14, -6): LVL: 5", shows[1]);
 			Assert.Equal(new[] { "CharSelect", "Gameplay" }, game.Scenes[^2..]);
