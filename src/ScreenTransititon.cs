@@ -17,9 +17,34 @@ public class ScreenTransititon : MonoBehaviour
 	public SpriteRenderer howTo;
 	public Sprite[] howToSprites;	// 4: XBOX, PS4, NINTENDO, PC
 
+	// Seconds a match has run in Gameplay since a round was last won. It starts at 0 whenever Gameplay
+	// is entered from another scene; the attract match is left out, as it has its own way back.
+	private float timer;
+	private Gameplay game;
+
 	void Awake()
 	{
 		instance = this;
+	}
+
+	void Update()
+	{
+		if(Application.loadedLevelName != "Gameplay" || GameData.instance.isAttractMode) {
+			timer = 0;
+			return;
+		}
+		if(game == null) {
+			game = FindObjectOfType<Gameplay>();
+		}
+		if(game == null || !game.isActive) {
+			return;
+		}
+
+		timer += Time.deltaTime;
+		if(timer >= GameData.instance.data.gameplay.gameToTitleDelay) {
+			timer = 0;
+			game.Close("Title");
+		}
 	}
 
 	public void Open()
@@ -53,9 +78,8 @@ public class ScreenTransititon : MonoBehaviour
 		howTo.gameObject.SetActive(true);
 	}
 
-	// This build keeps no timer on the transition; its callers (a round or match won) need nothing
-	// reset here.
 	public void ResetTimer()
 	{
+		timer = 0;
 	}
 }

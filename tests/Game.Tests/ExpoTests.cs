@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -14,17 +13,8 @@ namespace Game.Tests
 		static GameRun Game(string flag, out string args, bool allWins = false)
 		{
 			var game = new GameRun();
-			string from = Path.Combine(System.AppContext.BaseDirectory, "Assets", "Resources"), to = Path.Combine(game.SaveDir, "Resources");
-			foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-			{
-				string copy = Path.Combine(to, Path.GetRelativePath(from, f));
-				Directory.CreateDirectory(Path.GetDirectoryName(copy));
-				File.Copy(f, copy);
-			}
-			string data = Path.Combine(to, "GameData", "game_data.json");
-			File.WriteAllText(data, File.ReadAllText(data).Replace("\"" + flag + "\": false", "\"" + flag + "\": true"));
+			args = game.DataWith("\"" + flag + "\": false", "\"" + flag + "\": true");
 			game.WriteSave(allWins ? Enumerable.Range(0, 10).ToArray() : new int[0]);
-			args = "--resources \"" + to + "\"";
 			return game;
 		}
 

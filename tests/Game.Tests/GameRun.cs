@@ -45,6 +45,21 @@ namespace Game.Tests
 			File.WriteAllText(Path.Combine(SaveDir, "save_data.json"), "{\"language\":\"en\",\"firstBoot\":true,\"charWin\":[" + charWin + "]}");
 		}
 
+		/// <summary>Copies the data into the save folder with one text of game_data.json replaced, and gives the argument that plays with the copy.</summary>
+		public string DataWith(string text, string replacement)
+		{
+			string from = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources"), to = Path.Combine(SaveDir, "Resources");
+			foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+			{
+				string copy = Path.Combine(to, Path.GetRelativePath(from, f));
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.Copy(f, copy);
+			}
+			string data = Path.Combine(to, "GameData", "game_data.json");
+			File.WriteAllText(data, File.ReadAllText(data).Replace(text, replacement));
+			return "--resources \"" + to + "\"";
+		}
+
 		/// <summary>What each `show` printed, in order.</summary>
 		public string[] Shows => Output.Split("in scene ").Skip(1).ToArray();
 

@@ -86,6 +86,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AMatchLeftIdleGoesBackToTheTitleOnceGameToTitleDelayHasRun()
+		{
+			using var game = new GameRun();
+			game.WriteSave(4);
+			// The round starts about 4.5 s after the commands end: 12 s in, the match has run some 7.5 s of its 10.
+			game.Play(Versus() + "wait 12;show;wait 4;show", game.DataWith("\"gameToTitleDelay\": 120", "\"gameToTitleDelay\": 10"));
+			Assert.StartsWith("Gameplay", game.Shows[0]);
+			Assert.StartsWith("Title", game.Shows[1]);
+			Assert.Equal(new[] { "CharSelect", "Gameplay", "Title" }, game.Scenes[^3..]);
+			Assert.DoesNotContain("Exception", game.Errors);
+		}
+
+		[Fact]
 		public void PauseFreezesTheMatchUntilResumedAndCanLeaveIt()
 		{
 			using var game = Play(Versus() + Smash + "wait 0.5;press Escape;wait 0.5;show;wait 2;show;press K;wait 0.5;show;press Escape;wait 1;press S;wait 0.3;press K;wait 1");
