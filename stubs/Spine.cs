@@ -1,5 +1,4 @@
-// Stand-in for the Spine runtime (Spine.Unity.SkeletonAnimation and Spine.AnimationState): nothing is animated, the state only remembers the animations set and queued per track; written for this project, not the real library.
-using System.Collections.Generic;
+// Stand-in for the Spine runtime (Spine.Unity.SkeletonAnimation and Spine.AnimationState): nothing is animated, the state only takes the calls that set and queue animations; written for this project, not the real library.
 using UnityEngine;
 
 namespace Spine.Unity
@@ -22,20 +21,8 @@ namespace Spine
 	{
 		public float TimeScale = 1f;
 
-		// Current animation name per track, and the names queued after it.
-		internal readonly Dictionary<int, string> current = new Dictionary<int, string>();
-		internal readonly Dictionary<int, List<string>> queued = new Dictionary<int, List<string>>();
+		public void SetAnimation(int trackIndex, string animationName, bool loop) { }
 
-		public void SetAnimation(int trackIndex, string animationName, bool loop)
-		{
-			current[trackIndex] = animationName;
-			queued[trackIndex] = new List<string>();
-		}
-
-		public void AddAnimation(int trackIndex, string animationName, bool loop, float delay)
-		{
-			if (!current.ContainsKey(trackIndex)) { SetAnimation(trackIndex, animationName, loop); return; }
-			queued[trackIndex].Add(animationName);
-		}
+		public void AddAnimation(int trackIndex, string animationName, bool loop, float delay) { }
 	}
 }

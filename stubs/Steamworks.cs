@@ -5,11 +5,9 @@ namespace Steamworks
 	{
 		public delegate void DispatchDelegate(T param);
 
-		readonly DispatchDelegate func;
+		Callback() { }
 
-		Callback(DispatchDelegate func) { this.func = func; }
-
-		public static Callback<T> Create(DispatchDelegate func) { return new Callback<T>(func); }
+		public static Callback<T> Create(DispatchDelegate func) { return new Callback<T>(); }
 	}
 
 	public struct GameOverlayActivated_t

@@ -91,7 +91,6 @@ namespace StandIn
 				Time.inFixedStep = true;
 				Broadcast("FixedUpdate");
 				Physics.Step(Time.fixedDeltaTime);
-				Time.fixedTime += Time.fixedDeltaTime;
 				Time.inFixedStep = false;
 			}
 			Broadcast("Update");
@@ -254,8 +253,6 @@ namespace StandIn
 			invokes.Add(new InvokeEntry { target = mb, method = method, due = Time.time + Math.Max(0, time), repeat = repeat });
 		internal static void CancelInvoke(MonoBehaviour mb, string method) =>
 			invokes.RemoveAll(i => i.target == mb && (method == null || i.method == method));
-		internal static bool IsInvoking(MonoBehaviour mb, string method) =>
-			invokes.Any(i => i.target == mb && (method == null || i.method == method));
 
 		static void RunInvokes()
 		{
@@ -414,7 +411,6 @@ namespace StandIn
 			var go = new GameObject(src.name, src.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
 			go.activeSelfFlag = src.activeSelfFlag;
 			go.tag = src.tag;
-			go.layer = src.layer;
 			map[src] = go;
 			map[src.transform] = go.transform;
 			CopyTransform(src.transform, go.transform);
@@ -439,7 +435,6 @@ namespace StandIn
 		static void CopyTransform(Transform s, Transform d)
 		{
 			d.localPos = s.localPos; d.localScl = s.localScl; d.localEuler = s.localEuler;
-			if (s is RectTransform rs && d is RectTransform rd) { rd.sizeDelta = rs.sizeDelta; rd.pivot = rs.pivot; rd.anchorMin = rs.anchorMin; rd.anchorMax = rs.anchorMax; }
 		}
 
 		/// <summary>Copies what Unity would serialize: for game scripts public or [SerializeField] fields, for the

@@ -9,14 +9,12 @@ using StandIn;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum HideFlags { None }
 
 	public class Object
 	{
 		internal bool destroyed;
 		string objectName = "";
 		public virtual string name { get => objectName; set => objectName = value; }
-		public HideFlags hideFlags;
 
 		public static bool operator ==(Object a, Object b)
 		{
@@ -25,20 +23,13 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) => !(a == b);
-		public static implicit operator bool(Object o) => !(o == null);
 		public override bool Equals(object o) => o is Object ob ? this == ob : (o == null && destroyed);
 		public override int GetHashCode() => base.GetHashCode();
-		public int GetInstanceID() => base.GetHashCode();
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
 		public static T Instantiate<T>(T original) where T : Object => Clone(original, null, null);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, null);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => Clone(original, parent, null);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, null, position);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Clone(original, parent, position);
 		public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) => Clone(original, null, position);
-		public static Object Instantiate(Object original) => Clone(original, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, position);
 
 		static T Clone<T>(T original, Transform parent, Vector3? position) where T : Object
 		{
@@ -53,7 +44,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) => Engine.Destroy(obj, 0);
 		public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
-		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -80,9 +70,7 @@ namespace UnityEngine
 		internal bool dontDestroy;
 		public Transform transform { get; internal set; }
 		public string tag = "Untagged";
-		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] types)
 		{
 			this.name = name;
@@ -105,7 +93,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		public bool isStatic;
 
 		public void SetActive(bool value)
 		{
@@ -135,29 +122,8 @@ namespace UnityEngine
 			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public Component GetComponent(string type) => components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
 		public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-		{
-			var list = new List<T>();
-			Collect(transform, includeInactive, list);
-			return list.ToArray();
-		}
-		static void Collect<T>(Transform t, bool includeInactive, List<T> list)
-		{
-			if (!includeInactive && !t.gameObject.activeInHierarchy) return;
-			list.AddRange(t.gameObject.GetComponents<T>());
-			foreach (Transform c in t.children.ToArray()) Collect(c, includeInactive, list);
-		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.parent) { T c = t.gameObject.GetComponent<T>(); if (c != null && !c.Equals(null)) return c; }
-			return default;
-		}
 
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -167,10 +133,6 @@ namespace UnityEngine
 			if (!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.DontRequireReceiver)
-		{
-			foreach (Transform t in transform.GetComponentsInChildren<Transform>()) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
 	}
 
 	public class Component : Object
@@ -179,18 +141,12 @@ namespace UnityEngine
 		public GameObject gameObject { get => go; internal set => go = value; }
 		public Transform transform => go.transform;
 		public override string name { get => go.name; set => go.name = value; }
-		public string tag { get => go.tag; set => go.tag = value; }
+		public string tag { set => go.tag = value; }
 		public bool CompareTag(string t) => go.tag == t;
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
-		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentT;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -198,11 +154,10 @@ namespace UnityEngine
 		internal Vector3 localScl = Vector3.one;
 		internal Vector3 localEuler;
 
-		public Transform parent { get => parentT; set => SetParent(value, true); }
+		public Transform parent => parentT;
 		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
 		public int childCount => children.Count;
 		public Transform GetChild(int i) => children[i];
-		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 		public Transform Find(string n)
 		{
 			if (n.Contains('/'))
@@ -213,11 +168,6 @@ namespace UnityEngine
 			}
 			return children.FirstOrDefault(c => !c.destroyed && c.go.name == n);
 		}
-		public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
-		public void SetSiblingIndex(int i) { if (parentT == null) return; parentT.children.Remove(this); parentT.children.Insert(Math.Min(i, parentT.children.Count), this); }
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 
 		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -254,26 +204,13 @@ namespace UnityEngine
 			Vector3 s = lossyScale, d = p - position;
 			return new Vector3(Div(d.x, s.x), Div(d.y, s.y), Div(d.z, s.z));
 		}
-		public Vector3 localEulerAngles { get => localEuler; set => localEuler = value; }
 		public Vector3 eulerAngles { get => parentT == null ? localEuler : parentT.eulerAngles + localEuler; set => localEuler = parentT == null ? value : value - parentT.eulerAngles; }
-		public Quaternion localRotation { get => Quaternion.Euler(localEuler); set => localEuler = value.eulerAngles; }
-		public Quaternion rotation { get => Quaternion.Euler(eulerAngles); set => eulerAngles = value.eulerAngles; }
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
 		public void Rotate(float x, float y, float z) => localEuler += new Vector3(x, y, z);
-		public void Rotate(Vector3 e) => localEuler += e;
-		public void Translate(Vector3 d) => position += d;
-		public void Translate(float x, float y, float z) => position += new Vector3(x, y, z);
-		public void LookAt(Transform t) { }
 	}
 
 	public class RectTransform : Transform
 	{
-		public Vector2 sizeDelta = new Vector2(100, 100);
-		public Vector2 pivot = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f);
 		public Vector2 anchoredPosition { get => localPos; set => localPos = new Vector3(value.x, value.y, localPos.z); }
-		public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
 	}
 
 	public class Behaviour : Component
@@ -295,14 +232,11 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started, enableSent;
-		public bool useGUILayout = true;
 
 		public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
 		public void CancelInvoke() => Engine.CancelInvoke(this, null);
 		public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-		public bool IsInvoking() => Engine.IsInvoking(this, null);
-		public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
 		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
@@ -313,8 +247,6 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.methodName == methodName);
 		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.routine == routine);
-		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
-		public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
 
 		public static void print(object message) => Debug.Log(message);
 	}

@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Serialization;
-using System.Reflection;
 using StandIn;
 
 namespace UnityEngine
@@ -18,15 +17,10 @@ namespace UnityEngine
 		internal static bool inFixedStep;
 		public static float timeScale = 1;
 		public static float fixedDeltaTime = 0.02f;
-		public static float maximumDeltaTime = 0.3333f;
 		public static float deltaTime => inFixedStep ? fixedDeltaTime : scaledDelta;
 		public static float unscaledDeltaTime => unscaledDelta;
-		public static float fixedUnscaledDeltaTime => fixedDeltaTime;
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
-		public static float realtimeSinceStartup => unscaledTime;
-		public static float timeSinceLevelLoad => time;
-		public static float fixedTime { get; internal set; }
 		public static int frameCount { get; private set; }
 		internal static void BeginFrame(float dt)
 		{
@@ -58,67 +52,40 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		public static bool GetKey(KeyCode k) => InputState.held.Contains(k);
 		public static bool GetKeyDown(KeyCode k) => InputState.down.Contains(k);
 		public static bool GetKeyUp(KeyCode k) => InputState.up.Contains(k);
-		public static bool GetKey(string name) => InputState.Key(name, out KeyCode k) && GetKey(k);
 		public static bool GetKeyDown(string name) => InputState.Key(name, out KeyCode k) && GetKeyDown(k);
 		public static bool GetKeyUp(string name) => InputState.Key(name, out KeyCode k) && GetKeyUp(k);
-		public static bool GetButton(string name) => InputState.ButtonKeys(name).Any(GetKey);
 		public static bool GetButtonDown(string name) => InputState.ButtonKeys(name).Any(GetKeyDown);
 		public static bool GetButtonUp(string name) => InputState.ButtonKeys(name).Any(GetKeyUp);
 		public static float GetAxisRaw(string name) => InputState.Axis(name);
-		public static float GetAxis(string name) => InputState.Axis(name);
-		public static bool anyKey => InputState.held.Count > 0;
 		public static bool anyKeyDown => InputState.down.Count > 0;
 		public static string[] GetJoystickNames() => new string[0];
-		public static Vector3 mousePosition => Vector3.zero;
-		public static bool GetMouseButtonDown(int b) => false;
-		public static bool GetMouseButton(int b) => false;
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) => Engine.Log.WriteLine(message);
-		public static void Log(object message, Object context) => Engine.Log.WriteLine(message);
 		public static void LogWarning(object message) => Engine.Log.WriteLine("Warning: " + message);
 		public static void LogError(object message) => Engine.Log.WriteLine("Error: " + message);
-		public static void LogException(Exception e) => Engine.Log.WriteLine("Exception: " + e);
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 d) { }
-		public static bool isDebugBuild => false;
 	}
-
-	public enum RuntimePlatform { WindowsPlayer, LinuxPlayer, OSXPlayer, Switch, PS4 }
 
 	public static class Application
 	{
 		public static string persistentDataPath = "";
 		public static string streamingAssetsPath => Path.Combine(Engine.ResourcesRoot, "..", "StreamingAssets");
-		public static string dataPath => Path.Combine(Engine.ResourcesRoot, "..");
 		public static string loadedLevelName => Engine.ActiveScene;
-		public static bool isEditor => false;
-		public static bool isPlaying => true;
-		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-		public static string version => "1.0";
-		public static int targetFrameRate = 60;
-		public static bool runInBackground;
 		public static void Quit()
 		{
 			if (!Engine.QuitRequested) Engine.Output.WriteLine("quit");
 			Engine.QuitRequested = true;
 		}
-		public static void OpenURL(string url) { }
 	}
 
 	public struct Resolution
 	{
-		public int width, height, refreshRate;
-		public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz";
+		public int width, height;
 	}
-
-	public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
 
 	/// <summary>There is no window: the screen only remembers the resolution and mode it is given.</summary>
 	public static class Screen
@@ -126,11 +93,7 @@ namespace UnityEngine
 		public static int width { get; private set; } = 1920;
 		public static int height { get; private set; } = 1080;
 		public static bool fullScreen = true;
-		public static FullScreenMode fullScreenMode = FullScreenMode.FullScreenWindow;
-		public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-		public static Resolution[] resolutions => new[] { currentResolution };
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-		public static void SetResolution(int w, int h, bool full, int refresh) => SetResolution(w, h, full);
 	}
 
 	public static class Cursor { public static bool visible = true; }
@@ -160,27 +123,15 @@ namespace UnityEngine
 		};
 		static readonly JsonSerializerOptions pretty = new JsonSerializerOptions(options) { WriteIndented = true };
 		public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
-		public static object FromJson(string json, Type type) => JsonSerializer.Deserialize(json, type, options);
-		public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
 		public static string ToJson(object obj, bool prettyPrint) => JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
-		public static void FromJsonOverwrite(string json, object target)
-		{
-			object src = JsonSerializer.Deserialize(json, target.GetType(), options);
-			foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) f.SetValue(target, f.GetValue(src));
-		}
 	}
 
 	public class YieldInstruction { }
-	public abstract class CustomYieldInstruction : IEnumerator
+	public abstract class CustomYieldInstruction
 	{
 		public abstract bool keepWaiting { get; }
-		public object Current => null;
-		public bool MoveNext() => keepWaiting;
-		public void Reset() { }
 	}
 	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public class WaitForSecondsRealtime : CustomYieldInstruction
 	{
 		internal float seconds;
@@ -188,8 +139,6 @@ namespace UnityEngine
 		public WaitForSecondsRealtime(float time) { seconds = time; }
 		public override bool keepWaiting { get { if (until < 0) until = Time.unscaledTime + seconds; return Time.unscaledTime < until; } }
 	}
-	public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> f; public WaitUntil(Func<bool> f) { this.f = f; } public override bool keepWaiting => !f(); }
-	public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> f; public WaitWhile(Func<bool> f) { this.f = f; } public override bool keepWaiting => f(); }
 
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -204,32 +153,15 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Class, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Class, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } }
 }
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name;
-		public int buildIndex;
-		public bool isLoaded => true;
-	}
-
-	public enum LoadSceneMode { Single, Additive }
-
 	public static class SceneManager
 	{
 		/// <summary>Destroys all but DontDestroyOnLoad objects and has the start program build the named scene (at the end of the frame).</summary>
 		public static void LoadScene(string sceneName) => Engine.LoadScene(sceneName);
-		public static void LoadScene(string sceneName, LoadSceneMode mode) => Engine.LoadScene(sceneName);
-		public static Scene GetActiveScene() => new Scene { name = Engine.ActiveScene };
 	}
 }
 
