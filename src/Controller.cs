@@ -153,10 +153,10 @@ public class Controller : MonoBehaviour
 					return GetJoystickButtonDown (buttonNameToNumber(DASHL));
 				if(GetJoystickButtonDown (buttonNameToNumber(DASHR)))
 					return GetJoystickButtonDown (buttonNameToNumber(DASHR));
+				return false;
 			}
 
-			// For any action outside the three face buttons, psButtonNumber still holds the value
-			// from the previous mapped call, or 0 if none has run yet.
+			// Only the three face buttons reach this line, each with its own psButtonNumber.
 			return GetJoystickButtonDown(psButtonNumber);
 		}
 		else
@@ -218,6 +218,8 @@ public class Controller : MonoBehaviour
 				buttonName = SMASH;
 				psButtonNumber = 1;
 				break;
+			default:
+				return Input.GetButtonUp (names[id] + "_" + buttonName);
 			}
 			return GetJoystickButtonUp(psButtonNumber);
 		}
@@ -315,7 +317,7 @@ public class Controller : MonoBehaviour
 		for (int p = 0; p < GameData.instance.controllers.Count; p++)
 		{
 			// DASHL and DASHR only count for joystick ids above 1; DASHLR is never polled here.
-			if ((buttonName != Controller.DASHL && buttonName != Controller.DASHLR && GameData.instance.controllers [p].GetButtonDown (buttonName)) || ((buttonName == Controller.DASHL || buttonName == Controller.DASHR) && (GameData.instance.controllers [p].id > 1 && GameData.instance.controllers [p].GetButtonDown (buttonName))))
+			if ((buttonName != Controller.DASHL && buttonName != Controller.DASHR && buttonName != Controller.DASHLR && GameData.instance.controllers [p].GetButtonDown (buttonName)) || ((buttonName == Controller.DASHL || buttonName == Controller.DASHR) && (GameData.instance.controllers [p].id > 1 && GameData.instance.controllers [p].GetButtonDown (buttonName))))
 			{
 				// Records the first controller that pressed, in list order, for menus that follow
 				// whoever acted.

@@ -22,6 +22,7 @@ public class Story : MonoBehaviour
 
     private bool isActive = false;
     private bool isSliding = false;
+    private bool isKeyDown = false;
     private string[] textList;
     private string story;
     private int charId;
@@ -198,6 +199,15 @@ public class Story : MonoBehaviour
         }
     }
 
+    // A press is kept for the next fixed step, since a frame may run none.
+    private void Update()
+    {
+        if (isActive && Input.anyKeyDown)
+        {
+            isKeyDown = true;
+        }
+    }
+
     private void FixedUpdate()
     {
         if (!isActive)
@@ -207,7 +217,7 @@ public class Story : MonoBehaviour
         
         // The first press completes the line; a press after it is fully shown loads the next.
         // isSliding debounces presses for 0.08s.
-        if (Input.anyKeyDown && !isSliding)
+        if (isKeyDown && !isSliding)
         {
             isSliding = true;
             Invoke("StopSliding", 0.08f);
@@ -222,6 +232,7 @@ public class Story : MonoBehaviour
                 curChar = story.Length;
             }
         }
+        isKeyDown = false;
 
         if (curChar > story.Length)
         {

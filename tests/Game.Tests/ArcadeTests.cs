@@ -15,9 +15,8 @@ namespace Game.Tests
 	{
 		const string ToLevels = "wait 3;press Return;wait 2;press K;wait 3;press Space;wait 4;press K;wait 3.5;";
 
-		// Story reads keys in FixedUpdate, which one frame in six does not run: these presses are 12 frames apart, in step with
-		// the fixed steps.
-		static readonly string Prologue = "wait 3.4;show;" + Repeat("press Space;wait 0.1833;show;", 6);
+		// Presses 13 frames apart, so one of them falls on the frame in six that runs no fixed step: Story still takes each.
+		static readonly string Prologue = "wait 3.4;show;" + Repeat("press Space;wait 0.2;show;", 6);
 
 		// NORMAL (left from ULTRA), DJARWANI, the prologue: the first ArcadeEnemy is on screen.
 		static readonly string ToEnemy = ToLevels + "press A;wait 0.5;press K;wait 4;press K;" + Prologue + "wait 1;show;";
