@@ -148,6 +148,7 @@ public class BlackRibbon : MonoBehaviour {
 			{
 				print(GameData.instance.controllers.Count);
 				noController = true;
+				CancelInvoke("ChangePCIconButtons");
 				if(!GameData.instance.isArcade)
 					InvokeRepeating("ChangePCIconButtons", 0f, 0.75f);
 				else

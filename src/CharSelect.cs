@@ -1337,7 +1337,7 @@ public class CharSelect : MonoBehaviour
 			return;
 		}
 		con.pointer.SetState(1);
-		this.avatars[con.pointer.avaIdx].SetState(0);
+		this.avatars[con.pointer.avaIdx].SetState((this.avatars[con.pointer.avaIdx].state == 3) ? ((con.teamId == 1) ? 2 : 1) : 0);
 	}
 
 	/// <summary>

@@ -122,7 +122,7 @@ public class MainMenu : MonoBehaviour
             introChara[i].GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
             // Pushed off to the left, each one 5 units further than the last, so the slide-in
             // tweens below have room to travel.
-            introChara[i].transform.position = new Vector2((defaultCharaPos[i] - 20) - (i * 5), introChara[i].transform.position.y);
+            introChara[i].transform.position = new Vector2((introCharaDefaultPos[i] - 20) - (i * 5), introChara[i].transform.position.y);
         }
 
         ScreenTransititon.instance.Open();

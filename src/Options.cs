@@ -632,11 +632,11 @@ public class Options : MonoBehaviour
             currentFullScreen = !currentFullScreen;
             if (currentFullScreen)
             {
-                selectedOption.fullscreenText.text = "on";
+                selectedOption.fullscreenText.text = "ON";
             }
             else
             {
-                selectedOption.fullscreenText.text = "off";
+                selectedOption.fullscreenText.text = "OFF";
             }
 
             selectedOption.fullscreenText.transform.DOLocalMoveX(-target, 0);

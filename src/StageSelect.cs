@@ -439,7 +439,7 @@ public class StageSelect : MonoBehaviour
             // Starts on a ring of radius 28 around the origin, then moves to the center while
             // shrinking to zero; End is sent when the scale tween finishes.
             star.transform.position = Calc.RotatePoint(Vector2.zero, new Vector2(0, 28), Random.Range(0, 360));
-            float size = Random.Range(1, 2);
+            float size = Random.Range(1f, 2f);
             float movetime = Random.Range(0.4f, 0.8f);
 
             star.transform.localScale = new Vector2(size, size);
