@@ -37,9 +37,9 @@ public class CharSelect : MonoBehaviour
 		}
 
 		SoundManager.instance.PlayBgm(SoundManager.instance.bgmCharSelect, false);
-		foreach (int item in GameData.instance.unlockedCharIds)
+		foreach (int charId in GameData.instance.unlockedCharIds)
 		{
-			this.unlockedCharIds.Add(item);
+			this.unlockedCharIds.Add(charId);
 		}
 		this.SetupTextComponent();
 		base.Invoke("SetStatsText", 2f);
@@ -47,8 +47,7 @@ public class CharSelect : MonoBehaviour
 		{
 			// Character 10 unlocks only when every charWin entry is true. An empty charWin array
 			// also passes TrueForAll.
-			bool flag = Array.TrueForAll<bool>(SaveData.instance.data.charWin, (bool x) => x == true);
-			if (flag)
+			if (Array.TrueForAll(SaveData.instance.data.charWin, x => x))
 			{
 				this.unlockedCharIds.Add(10);
 			}
@@ -118,10 +117,10 @@ public class CharSelect : MonoBehaviour
 			this.textStats[j].gameObject.SetActive(false);
 			this.textStats[j].DOFade(1f, 0f);
 		}
-		base.StartCoroutine(this.getcomponentBGM());
+		base.StartCoroutine(this.InitBgmSelects());
 	}
 
-	IEnumerator getcomponentBGM()
+	IEnumerator InitBgmSelects()
 	{
 		int i = 0;
 		while (i < this.bgmTC.Length)
@@ -137,12 +136,11 @@ public class CharSelect : MonoBehaviour
 
 	private void SetStatsText()
 	{
-		TextAnchor textAnchor = TextAnchor.MiddleCenter;
-		int num = TextData.instance.CustomTxtSize(200, 130, 130, 150, 170);
+		int nameFontSize = TextData.instance.CustomTxtSize(200, 130, 130, 150, 170);
 		int bigTextOutlineSize = TextData.instance.GetBigTextOutlineSize();
-		int num2 = TextData.instance.CustomTxtSize(10, 3, 3, 5, 7);
-		int num3 = TextData.instance.CustomTxtSize(10, 3, 3, 5, 7);
-		int num4 = TextData.instance.CustomTxtSize(80, 48, 48, 80, 70);
+		int statOutlineSize = TextData.instance.CustomTxtSize(10, 3, 3, 5, 7);
+		int ultraOutlineSize = TextData.instance.CustomTxtSize(10, 3, 3, 5, 7);
+		int statFontSize = TextData.instance.CustomTxtSize(80, 48, 48, 80, 70);
 		for (int i = 0; i < this.power.Length; i++)
 		{
 			this.power[i].text = TextData.instance.charData.power;
@@ -165,38 +163,38 @@ public class CharSelect : MonoBehaviour
 		}
 		foreach (TextComponent textComponent in this.ultraTC)
 		{
-			textComponent.Setting(num2);
+			textComponent.Setting(statOutlineSize);
 			if (textComponent.name.Contains("Ultra"))
 			{
-				textComponent.Setting(num3);
+				textComponent.Setting(ultraOutlineSize);
 			}
 		}
-		foreach (TextComponent textComponent2 in this.charTC)
+		foreach (TextComponent textComponent in this.charTC)
 		{
-			textComponent2.Setting(bigTextOutlineSize);
+			textComponent.Setting(bigTextOutlineSize);
 		}
 		foreach (Text text in this.textName)
 		{
 			text.font = TextData.instance.currentFont;
-			text.fontSize = num;
-			text.alignment = textAnchor;
+			text.fontSize = nameFontSize;
+			text.alignment = TextAnchor.MiddleCenter;
 		}
-		foreach (Text text2 in this.textStats)
+		foreach (Text text in this.textStats)
 		{
-			text2.font = TextData.instance.currentStoryFont;
-			text2.fontSize = num4;
-			if (text2.name.Contains("Ultra"))
+			text.font = TextData.instance.currentStoryFont;
+			text.fontSize = statFontSize;
+			if (text.name.Contains("Ultra"))
 			{
-				text2.fontSize = 80;
+				text.fontSize = 80;
 			}
 		}
 
 		int bgmTextSize = TextData.instance.CustomTxtSize(80, 55, 55, 55, 70);
 		int bgmTextSzOutline = TextData.instance.CustomTxtSize(10, 5, 5, 5, 7);
-		foreach (TextComponent textComponent3 in this.bgmTC)
+		foreach (TextComponent textComponent in this.bgmTC)
 		{
-			textComponent3.Setting(bgmTextSzOutline);
-			Text tempText = textComponent3.GetComponent<Text>();
+			textComponent.Setting(bgmTextSzOutline);
+			Text tempText = textComponent.GetComponent<Text>();
 			tempText.font = TextData.instance.currentStoryFont;
 			tempText.fontSize = bgmTextSize;
 			tempText.text = TextData.instance.data.selectBGM[0];
@@ -221,93 +219,93 @@ public class CharSelect : MonoBehaviour
 		}
 		this.pointers[0] = new List<CharPointer>();
 		this.pointers[1] = new List<CharPointer>();
-		foreach (Controller controller2 in GameData.instance.players[0])
+		foreach (Controller con in GameData.instance.players[0])
 		{
-			CharPointer component = UnityEngine.Object.Instantiate<CharPointer>(this.charPointerPre).GetComponent<CharPointer>();
-			component.SetPlayerNumber(controller2.playerNumber);
+			CharPointer pointer = UnityEngine.Object.Instantiate(this.charPointerPre);
+			pointer.SetPlayerNumber(con.playerNumber);
 			// Team 0 pointers take the even UI slots (0, 2, 4...) and team 1 pointers take the odd
 			// ones, so the per-slot arrays must hold two entries per team member.
-			int index = GameData.instance.players[0].IndexOf(controller2) * 2;
-			component.textName = this.textName[index];
-			component.textName.gameObject.SetActive(true);
-			component.textControl = this.textControl[index];
-			component.textControl.gameObject.SetActive(true);
-			component.textReady = this.textReady[index];
-			component.botLevel = this.botLevel[index];
-			component.bgm = this.bgmSelect[index];
-			component.botLevel.team = 1;
-			component.bgm.team = 1;
-			component.mugShot = this.mugShot[index];
-			component.mugShot.gameObject.SetActive(true);
-			this.pointers[0].Add(component);
-			controller2.pointer = component;
-			controller2.isSliding = false;
+			int slot = GameData.instance.players[0].IndexOf(con) * 2;
+			pointer.textName = this.textName[slot];
+			pointer.textName.gameObject.SetActive(true);
+			pointer.textControl = this.textControl[slot];
+			pointer.textControl.gameObject.SetActive(true);
+			pointer.textReady = this.textReady[slot];
+			pointer.botLevel = this.botLevel[slot];
+			pointer.bgm = this.bgmSelect[slot];
+			pointer.botLevel.team = 1;
+			pointer.bgm.team = 1;
+			pointer.mugShot = this.mugShot[slot];
+			pointer.mugShot.gameObject.SetActive(true);
+			this.pointers[0].Add(pointer);
+			con.pointer = pointer;
+			con.isSliding = false;
 			// Every pointer starts on a fixed avatar (slot 2 for team 0, slot 4 for team 1) so
 			// that avaIdx and charId are valid before any input arrives.
-			this.HoverCharacter(controller2, 2, 0f);
-			if (controller2.id == -1)
+			this.HoverCharacter(con, 2, 0f);
+			if (con.id == -1)
 			{
-				controller2.botLevel = 1;
+				con.botLevel = 1;
 				// Bots are hovered to -1 right after, which clears their display and parks their
 				// pointer in state 0 until their owner reaches them.
-				this.HoverCharacter(controller2, -1, 0f);
-				this.bots.Add(controller2);
-				component.textControl.text = "COM";
+				this.HoverCharacter(con, -1, 0f);
+				this.bots.Add(con);
+				pointer.textControl.text = "COM";
 			}
 			else
 			{
 				// The first human found becomes mainKey; later humans leave it unchanged.
 				if (GameData.instance.mainKey == null)
 				{
-					GameData.instance.mainKey = controller2;
+					GameData.instance.mainKey = con;
 				}
-				controller2.pointer.SetState(1);
-				this.humans.Add(controller2);
-				component.textControl.text = "P" + component.playerNumber;
+				con.pointer.SetState(1);
+				this.humans.Add(con);
+				pointer.textControl.text = "P" + pointer.playerNumber;
 			}
-			controller2.ChangeBGMLanguage();
-			resetBGM(controller2);
+			con.ChangeBGMLanguage();
+			resetBGM(con);
 		}
-		foreach (Controller controller3 in GameData.instance.players[1])
+		foreach (Controller con in GameData.instance.players[1])
 		{
-			CharPointer component2 = UnityEngine.Object.Instantiate<CharPointer>(this.charPointerPre).GetComponent<CharPointer>();
-			component2.SetPlayerNumber(controller3.playerNumber);
-			int index2 = GameData.instance.players[1].IndexOf(controller3) * 2 + 1;
-			component2.textName = this.textName[index2];
-			component2.textName.gameObject.SetActive(true);
-			component2.textControl = this.textControl[index2];
-			component2.textControl.gameObject.SetActive(true);
-			component2.textReady = this.textReady[index2];
-			component2.bgm = this.bgmSelect[index2];
-			component2.botLevel = this.botLevel[index2];
-			component2.botLevel.team = -1;
-			component2.bgm.team = -1;
-			component2.mugShot = this.mugShot[index2];
-			component2.mugShot.gameObject.SetActive(true);
-			controller3.selectedBGMType = controller3.BgmType[0];
-			this.pointers[1].Add(component2);
-			controller3.pointer = component2;
-			controller3.isSliding = false;
-			this.HoverCharacter(controller3, 4, 0f);
-			if (controller3.id == -1)
+			CharPointer pointer = UnityEngine.Object.Instantiate(this.charPointerPre);
+			pointer.SetPlayerNumber(con.playerNumber);
+			int slot = GameData.instance.players[1].IndexOf(con) * 2 + 1;
+			pointer.textName = this.textName[slot];
+			pointer.textName.gameObject.SetActive(true);
+			pointer.textControl = this.textControl[slot];
+			pointer.textControl.gameObject.SetActive(true);
+			pointer.textReady = this.textReady[slot];
+			pointer.bgm = this.bgmSelect[slot];
+			pointer.botLevel = this.botLevel[slot];
+			pointer.botLevel.team = -1;
+			pointer.bgm.team = -1;
+			pointer.mugShot = this.mugShot[slot];
+			pointer.mugShot.gameObject.SetActive(true);
+			con.selectedBGMType = con.BgmType[0];
+			this.pointers[1].Add(pointer);
+			con.pointer = pointer;
+			con.isSliding = false;
+			this.HoverCharacter(con, 4, 0f);
+			if (con.id == -1)
 			{
-				controller3.botLevel = 1;
-				this.HoverCharacter(controller3, -1, 0f);
-				this.bots.Add(controller3);
-				component2.textControl.text = "COM";
+				con.botLevel = 1;
+				this.HoverCharacter(con, -1, 0f);
+				this.bots.Add(con);
+				pointer.textControl.text = "COM";
 			}
 			else
 			{
 				if (GameData.instance.mainKey == null)
 				{
-					GameData.instance.mainKey = controller3;
+					GameData.instance.mainKey = con;
 				}
-				controller3.pointer.SetState(1);
-				this.humans.Add(controller3);
-				component2.textControl.text = "P" + component2.playerNumber;
+				con.pointer.SetState(1);
+				this.humans.Add(con);
+				pointer.textControl.text = "P" + pointer.playerNumber;
 			}
-			controller3.ChangeBGMLanguage();
-			resetBGM(controller3);
+			con.ChangeBGMLanguage();
+			resetBGM(con);
 		}
 		// With no humans in the match, controller 0 drives every bot in order. Update then reads
 		// input from any controller for it, and NextBotTurn is called after a short tween delay.
@@ -315,33 +313,33 @@ public class CharSelect : MonoBehaviour
 		{
 			this.botsOwner = GameData.instance.controllers[0];
 			this.botsOwner.ownedBots = new List<Controller>();
-			foreach (Controller item in this.bots)
+			foreach (Controller bot in this.bots)
 			{
-				this.botsOwner.ownedBots.Add(item);
+				this.botsOwner.ownedBots.Add(bot);
 			}
 			iTween.MoveBy(base.gameObject, iTween.Hash(new object[] { "x", 0, "time", 0.1f, "oncomplete", "NextBotTurn", "oncompleteparams", this.botsOwner }));
 		}
 		else
 		{
-			foreach (Controller controller4 in this.bots)
+			foreach (Controller bot in this.bots)
 			{
-				bool flag = false;
-				controller4.ChangeBGMLanguage();
-				resetBGM(controller4);
+				bool hasOwner = false;
+				bot.ChangeBGMLanguage();
+				resetBGM(bot);
 				// A bot is owned by the first human on its own team; if its team has none, it goes
 				// to the first human.
-				foreach (Controller controller5 in this.humans)
+				foreach (Controller human in this.humans)
 				{
-					if (controller4.teamId == controller5.teamId)
+					if (bot.teamId == human.teamId)
 					{
-						controller5.ownedBots.Add(controller4);
-						flag = true;
+						human.ownedBots.Add(bot);
+						hasOwner = true;
 						break;
 					}
 				}
-				if (!flag)
+				if (!hasOwner)
 				{
-					this.humans[0].ownedBots.Add(controller4);
+					this.humans[0].ownedBots.Add(bot);
 				}
 			}
 		}
@@ -399,7 +397,7 @@ public class CharSelect : MonoBehaviour
 				"time",
 				0.4f,
 				"delay",
-				(float)i * 0.1f + delay,
+				i * 0.1f + delay,
 				"easetype",
 				iTween.EaseType.easeOutQuad
 			}));
@@ -410,7 +408,7 @@ public class CharSelect : MonoBehaviour
 				"time",
 				0.4f,
 				"delay",
-				(float)i * 0.1f + delay,
+				i * 0.1f + delay,
 				"easetype",
 				iTween.EaseType.easeOutQuad
 			}));
@@ -423,7 +421,7 @@ public class CharSelect : MonoBehaviour
 					"time",
 					0.4f,
 					"delay",
-					(float)i * 0.1f + 0.1f + delay,
+					i * 0.1f + 0.1f + delay,
 					"easetype",
 					iTween.EaseType.easeOutQuad
 				}));
@@ -434,7 +432,7 @@ public class CharSelect : MonoBehaviour
 					"time",
 					0.4f,
 					"delay",
-					(float)i * 0.1f + 0.1f + delay,
+					i * 0.1f + 0.1f + delay,
 					"easetype",
 					iTween.EaseType.easeOutQuad
 				}));
@@ -669,11 +667,11 @@ public class CharSelect : MonoBehaviour
                     GetInput(human);
                 }
             }
-            foreach (Controller human2 in GameData.instance.players[1])    
+            foreach (Controller human in GameData.instance.players[1])    
             {
-                if (human2.id != -1)
+                if (human.id != -1)
                 {
-                    GetInput(human2);
+                    GetInput(human);
                 }
             }
         }
@@ -692,9 +690,9 @@ public class CharSelect : MonoBehaviour
 			// They share randomCounter with RandomTick, so they spawn once every 0.04 s tick.
 			vfx.transform.position = Calc.RotatePoint(Vector2.zero, new Vector2(0f, 28f), UnityEngine.Random.Range(0, 360));
 			// Random.Range with int bounds excludes the max, so this is always 1.
-			float num = (float)UnityEngine.Random.Range(1, 2);
-			float num2 = UnityEngine.Random.Range(0.4f, 0.8f);
-			vfx.transform.localScale = new Vector2(num, num);
+			float size = UnityEngine.Random.Range(1, 2);
+			float moveTime = UnityEngine.Random.Range(0.4f, 0.8f);
+			vfx.transform.localScale = new Vector2(size, size);
 			vfx.Begin();
 			iTween.MoveTo(vfx.gameObject, iTween.Hash(new object[]
 			{
@@ -703,7 +701,7 @@ public class CharSelect : MonoBehaviour
 				"y",
 				0,
 				"time",
-				num2,
+				moveTime,
 				"easetype",
 				iTween.EaseType.linear
 			}));
@@ -712,7 +710,7 @@ public class CharSelect : MonoBehaviour
 				"scale",
 				new Vector3(0f, 0f, 0f),
 				"time",
-				num2,
+				moveTime,
 				"easetype",
 				iTween.EaseType.linear,
 				"oncomplete",
@@ -732,19 +730,19 @@ public class CharSelect : MonoBehaviour
 			this.randomCounter = 0.04f;
 			foreach (Controller controller in this.randomCons)
 			{
-				int num;
+				int charId;
 				do
 				{
 					// Index 0 of unlockedCharIds is skipped. The loop rerolls until the name
 					// differs from the one shown, so it needs at least two usable unlocked ids or
 					// it never ends.
-					num = this.unlockedCharIds[UnityEngine.Random.Range(1, this.unlockedCharIds.Count)];
+					charId = this.unlockedCharIds[UnityEngine.Random.Range(1, this.unlockedCharIds.Count)];
 				}
-				while (GameData.instance.data.characters[num].charName == controller.pointer.textName.text);
+				while (GameData.instance.data.characters[charId].charName == controller.pointer.textName.text);
 				// Mugshot sprites are stored in pairs per character: charId * 2 for team 1 and
 				// charId * 2 + 1 for the other team.
-				controller.pointer.mugShot.SetSprite(num * 2 + ((controller.teamId == 1) ? 0 : 1), false);
-				controller.pointer.textName.text = TextData.instance.charData.character[num].name;
+				controller.pointer.mugShot.SetSprite(charId * 2 + ((controller.teamId == 1) ? 0 : 1), false);
+				controller.pointer.textName.text = TextData.instance.charData.character[charId].name;
 			}
 		}
 		else
@@ -784,7 +782,7 @@ public class CharSelect : MonoBehaviour
 		}));
 		// Bot level wraps within 1..5: stepping left from 1 gives 5, and stepping right from 5
 		// gives 1.
-		int num = 5;
+		int maxLevel = 5;
 		if (dir == 2)
 		{
 			con.botLevel--;
@@ -797,9 +795,9 @@ public class CharSelect : MonoBehaviour
 
 		if (con.botLevel < 1)
 		{
-			con.botLevel = num;
+			con.botLevel = maxLevel;
 		}
-		else if (con.botLevel > num)
+		else if (con.botLevel > maxLevel)
 		{
 			con.botLevel = 1;
 		}
@@ -1107,73 +1105,73 @@ public class CharSelect : MonoBehaviour
 				// textStats holds both teams' rows back to back: the first half is team 1 and the
 				// second half is the other team. Each half has POWER..ULTRANAME, so index % half
 				// picks the stat.
-				int num = i + ((con.teamId == 1) ? 0 : (this.textStats.Length / 2));
-				this.textStats[num].gameObject.SetActive(false);
+				int statIdx = i + ((con.teamId == 1) ? 0 : (this.textStats.Length / 2));
+				this.textStats[statIdx].gameObject.SetActive(false);
 				// Slot 4 (ULTRANAME) is text only and has no frame or bar entry, so the bar and
 				// frame arrays must not be touched for it.
-				if (num % (this.textStats.Length / 2) != 4)
+				if (statIdx % (this.textStats.Length / 2) != 4)
 				{
-					this.barStats[num].transform.localScale = new Vector2(0f, 1f);
-					this.frameStats[num].SetActive(false);
-					this.barStats[num].SetActive(false);
+					this.barStats[statIdx].transform.localScale = new Vector2(0f, 1f);
+					this.frameStats[statIdx].SetActive(false);
+					this.barStats[statIdx].SetActive(false);
 				}
 			}
 			return;
 		}
 		for (int j = 0; j < this.textStats.Length / 2; j++)
 		{
-			int num2 = j + ((con.teamId == 1) ? 0 : (this.textStats.Length / 2));
+			int statIdx = j + ((con.teamId == 1) ? 0 : (this.textStats.Length / 2));
 			// Hide stats if no avatar is hovered, the character is locked or the random slot is hovered
 			if (con.pointer.avaIdx == -1 || this.unlockedCharIds.IndexOf(con.charId) == -1 || con.charId == 99)
 			{
-				this.textStats[num2].gameObject.SetActive(false);
-				if (num2 % (this.textStats.Length / 2) != 4)
+				this.textStats[statIdx].gameObject.SetActive(false);
+				if (statIdx % (this.textStats.Length / 2) != 4)
 				{
-					this.barStats[num2].transform.localScale = new Vector2(0f, 1f);
-					this.frameStats[num2].SetActive(false);
-					this.barStats[num2].SetActive(false);
+					this.barStats[statIdx].transform.localScale = new Vector2(0f, 1f);
+					this.frameStats[statIdx].SetActive(false);
+					this.barStats[statIdx].SetActive(false);
 				}
 			}
 			else
 			{
 				// Otherwise, show stats
-				this.textStats[num2].gameObject.SetActive(true);
-				if (num2 % (this.textStats.Length / 2) != 4)
+				this.textStats[statIdx].gameObject.SetActive(true);
+				if (statIdx % (this.textStats.Length / 2) != 4)
 				{
-					this.frameStats[num2].SetActive(true);
-					this.barStats[num2].SetActive(true);
+					this.frameStats[statIdx].SetActive(true);
+					this.barStats[statIdx].SetActive(true);
 				}
-				float num3 = 0f;
-				switch (num2 % (this.textStats.Length / 2))
+				float barScale = 0f;
+				switch (statIdx % (this.textStats.Length / 2))
 				{
 				case 0:
 					// Each stat bar is scaled by (value - min) / span; e.g. initPower 27 gives (27
 					// - 16) / 22 = 0.5, so the bar is half width. Values outside the min..min+span
 					// range give a scale below 0 or above 1.
-					num3 = (GameData.instance.data.characters[con.charId].initPower - 16f) / 22f;
+					barScale = (GameData.instance.data.characters[con.charId].initPower - 16f) / 22f;
 					break;
 				case 1:
-					num3 = (GameData.instance.data.characters[con.charId].moveSpeed - 15f) / 24f;
+					barScale = (GameData.instance.data.characters[con.charId].moveSpeed - 15f) / 24f;
 					break;
 				case 2:
 					// The range bar uses collider area: width 6 by height 9 gives (54 - 27) / 27 =
 					// 1, a full bar.
-					num3 = (GameData.instance.data.characters[con.charId].collWidth * GameData.instance.data.characters[con.charId].collHeight - 27f) / 27f;
+					barScale = (GameData.instance.data.characters[con.charId].collWidth * GameData.instance.data.characters[con.charId].collHeight - 27f) / 27f;
 					break;
 				case 3:
 					// The attack speed bar is inverted, so a shorter smashActive gives a longer
 					// bar: 0.3 gives (0.5 - 0.3) / 0.4 = 0.5.
-					num3 = (0.5f - GameData.instance.data.characters[con.charId].smashActive) / 0.4f;
+					barScale = (0.5f - GameData.instance.data.characters[con.charId].smashActive) / 0.4f;
 					break;
 				case 4:
 					// Set the ultra name at the case 4 = ultra
-					this.textStats[num2].text = TextData.instance.charData.character[con.charId].ultraName;
+					this.textStats[statIdx].text = TextData.instance.charData.character[con.charId].ultraName;
 					break;
 				}
 				// Do the scaling of stats value sizes
-				if (num2 % (this.textStats.Length / 2) != 4)
+				if (statIdx % (this.textStats.Length / 2) != 4)
 				{
-					iTween.ScaleTo(this.barStats[num2], new Vector3(num3, 1f, 1f), 0.4f);
+					iTween.ScaleTo(this.barStats[statIdx], new Vector3(barScale, 1f, 1f), 0.4f);
 				}
 			}
 		}
@@ -1188,29 +1186,29 @@ public class CharSelect : MonoBehaviour
 		}
 		// Avatar state: 0 free, 1 or 2 taken by that team, 3 taken by both. The same team cannot
 		// take a character twice.
-		int num = (con.teamId == 1) ? 1 : 2;
+		int teamState = (con.teamId == 1) ? 1 : 2;
 		if (con.charId == 99)
 		{
 			con.pointer.textName.color = this.teamColors[(con.teamId == 1) ? 0 : 1];
 			con.pointer.textControl.color = con.pointer.textName.color;
-			List<int> list = new List<int>();
+			List<int> candidates = new List<int>();
 			for (int i = 0; i < this.avatars.Length; i++)
 			{
 				// A random pick draws only from unlocked, non-random avatars that this team has
 				// not already taken. If no candidate exists, the list is empty and the index
 				// lookup fails.
-				if (this.unlockedCharIds.IndexOf(this.avatars[i].id) != -1 && this.avatars[i].id != 99 && this.avatars[i].state != num && this.avatars[i].state != 3)
+				if (this.unlockedCharIds.IndexOf(this.avatars[i].id) != -1 && this.avatars[i].id != 99 && this.avatars[i].state != teamState && this.avatars[i].state != 3)
 				{
-					list.Add(i);
+					candidates.Add(i);
 				}
 			}
-			this.HoverCharacter(con, list[UnityEngine.Random.Range(0, list.Count)], 0f);
+			this.HoverCharacter(con, candidates[UnityEngine.Random.Range(0, candidates.Count)], 0f);
 			// After the random slot is replaced by a real avatar, this recursion confirms that
 			// real pick through the normal path.
 			this.SelectCharacter(con);
 			return;
 		}
-		if (this.avatars[con.pointer.avaIdx].state == num || this.avatars[con.pointer.avaIdx].state == 3)
+		if (this.avatars[con.pointer.avaIdx].state == teamState || this.avatars[con.pointer.avaIdx].state == 3)
 		{
 			return;
 		}
@@ -1345,22 +1343,22 @@ public class CharSelect : MonoBehaviour
 	/// </summary>
 	private void AllSelected()
 	{
-		bool flag = true;
-		foreach (Controller controller in this.humans)
+		bool allReady = true;
+		foreach (Controller human in this.humans)
 		{
-			if (controller.pointer.state != 4)
+			if (human.pointer.state != 4)
 			{
-				flag = false;
+				allReady = false;
 			}
 		}
-		foreach (Controller controller2 in this.bots)
+		foreach (Controller bot in this.bots)
 		{
-			if (controller2.pointer.state != 4)
+			if (bot.pointer.state != 4)
 			{
-				flag = false;
+				allReady = false;
 			}
 		}
-		if (flag)
+		if (allReady)
 		{
 			this.EndSelecting();
 		}
