@@ -49,11 +49,11 @@ public class CharSelect : MonoBehaviour
 			// also passes TrueForAll.
 			if (Array.TrueForAll(SaveData.instance.data.charWin, x => x))
 			{
-				this.unlockedCharIds.Add(10);
+				this.unlockedCharIds.Add(ArcadeEnemy.RADEN);
 			}
 			// Slot 12 is reachable by the pointer only while this is true, either from save data
 			// or from the rule above.
-			this.radenUnlocked = (this.unlockedCharIds.IndexOf(10) != -1);
+			this.radenUnlocked = (this.unlockedCharIds.IndexOf(ArcadeEnemy.RADEN) != -1);
 		}
 		this.botLeftArrow = new Transform[this.botLevel.Length];
 		this.botRightArrow = new Transform[this.botLevel.Length];
@@ -243,7 +243,7 @@ public class CharSelect : MonoBehaviour
 			// Every pointer starts on a fixed avatar (slot 2 for team 0, slot 4 for team 1) so
 			// that avaIdx and charId are valid before any input arrives.
 			this.HoverCharacter(con, 2, 0f);
-			if (con.id == -1)
+			if (con.id == Controller.BOT)
 			{
 				con.botLevel = 1;
 				// Bots are hovered to -1 right after, which clears their display and parks their
@@ -259,7 +259,7 @@ public class CharSelect : MonoBehaviour
 				{
 					GameData.instance.mainKey = con;
 				}
-				con.pointer.SetState(1);
+				con.pointer.SetState(CharPointer.SELECTCHARACTER);
 				this.humans.Add(con);
 				pointer.textControl.text = "P" + pointer.playerNumber;
 			}
@@ -287,7 +287,7 @@ public class CharSelect : MonoBehaviour
 			con.pointer = pointer;
 			con.isSliding = false;
 			this.HoverCharacter(con, 4, 0f);
-			if (con.id == -1)
+			if (con.id == Controller.BOT)
 			{
 				con.botLevel = 1;
 				this.HoverCharacter(con, -1, 0f);
@@ -300,7 +300,7 @@ public class CharSelect : MonoBehaviour
 				{
 					GameData.instance.mainKey = con;
 				}
-				con.pointer.SetState(1);
+				con.pointer.SetState(CharPointer.SELECTCHARACTER);
 				this.humans.Add(con);
 				pointer.textControl.text = "P" + pointer.playerNumber;
 			}
@@ -347,7 +347,7 @@ public class CharSelect : MonoBehaviour
 
 	private void InitArcade()
 	{
-		GameData.instance.versusType = 0;
+		GameData.instance.versusType = GameData.ONEVONE;
 		GameData.instance.maxScore = 2;
 		GameData.instance.players[0] = new List<Controller>();
 		GameData.instance.players[1] = new List<Controller>();
@@ -359,9 +359,9 @@ public class CharSelect : MonoBehaviour
 
 	private void InstantPlayers()
 	{
-		GameData.instance.versusType = 0;
+		GameData.instance.versusType = GameData.ONEVONE;
 		GameData.instance.maxScore = 2;
-		GameData.instance.gameMode = 0;
+		GameData.instance.gameMode = Gameplay.CLASSIC;
 		GameData.instance.players[0] = new List<Controller>();
 		GameData.instance.players[0].Add(GameData.instance.controllers[0]);
 		GameData.instance.players[0][0].teamId = 1;
@@ -459,44 +459,44 @@ public class CharSelect : MonoBehaviour
 		}
 		// Pointer states: 0 idle, 1 choosing a fighter, 2 choosing bot level, 3 choosing music, 4
 		// ready. Only one branch of this chain runs per frame.
-		if (controller.pointer.state == 1 && (human.GetButtonDown(Controller.CONFIRM) || (anyCon && Controller.AnyControlButtonDown(Controller.CONFIRM))))
+		if (controller.pointer.state == CharPointer.SELECTCHARACTER && (human.GetButtonDown(Controller.CONFIRM) || (anyCon && Controller.AnyControlButtonDown(Controller.CONFIRM))))
 		{
 			this.SelectCharacter(controller);
 		}
-		else if (controller.pointer.state == 1 && (human.GetButtonDown(Controller.BACK) || (anyCon && Controller.AnyControlButtonDown(Controller.BACK))))
+		else if (controller.pointer.state == CharPointer.SELECTCHARACTER && (human.GetButtonDown(Controller.BACK) || (anyCon && Controller.AnyControlButtonDown(Controller.BACK))))
 		{
 			this.PrevBotTurn(human);
 		}
-		else if (controller.pointer.state == 3 && (Constant.EXPOMODE || Constant.DEMOMODE))
+		else if (controller.pointer.state == CharPointer.SELECTMUSIC && (Constant.EXPOMODE || Constant.DEMOMODE))
 		{
 			controller.selectedBGMType = controller.BgmType[0];
 			ConfirmMusic(controller, false);
 			NextBotTurn(human);
 		}
-		else if (controller.pointer.state == 3 && (human.GetButtonDown(Controller.CONFIRM) || (anyCon && Controller.AnyControlButtonDown(Controller.CONFIRM))))
+		else if (controller.pointer.state == CharPointer.SELECTMUSIC && (human.GetButtonDown(Controller.CONFIRM) || (anyCon && Controller.AnyControlButtonDown(Controller.CONFIRM))))
 		{
 			ConfirmMusic(controller, true);
 			NextBotTurn(human);
 		}
-		else if (controller.pointer.state == 3 && (human.GetButtonDown(Controller.BACK) || (anyCon && Controller.AnyControlButtonDown(Controller.BACK))))
+		else if (controller.pointer.state == CharPointer.SELECTMUSIC && (human.GetButtonDown(Controller.BACK) || (anyCon && Controller.AnyControlButtonDown(Controller.BACK))))
 		{
 			DeselectMusic(controller);
 		}
-		else if (controller.pointer.state == 2 && (human.GetButtonDown(Controller.CONFIRM) || (anyCon && Controller.AnyControlButtonDown(Controller.CONFIRM))))
+		else if (controller.pointer.state == CharPointer.ADJUSTBOTLEVEL && (human.GetButtonDown(Controller.CONFIRM) || (anyCon && Controller.AnyControlButtonDown(Controller.CONFIRM))))
 		{
 			this.ConfirmLevel(controller);
 		}
-		else if (controller.pointer.state == 2 && (human.GetButtonDown(Controller.BACK) || (anyCon && Controller.AnyControlButtonDown(Controller.BACK))))
+		else if (controller.pointer.state == CharPointer.ADJUSTBOTLEVEL && (human.GetButtonDown(Controller.BACK) || (anyCon && Controller.AnyControlButtonDown(Controller.BACK))))
 		{
 			this.DeselectCharacter(controller);
 		}
-		else if (controller.pointer.state == 4 && (human.GetButtonDown(Controller.BACK) || (anyCon && Controller.AnyControlButtonDown(Controller.BACK))))
+		else if (controller.pointer.state == CharPointer.ALLSELECTED && (human.GetButtonDown(Controller.BACK) || (anyCon && Controller.AnyControlButtonDown(Controller.BACK))))
 		{
 			this.DeselectCharacter(controller);
 		}
-		else if (controller.pointer.state == 3 && controller.charId != 10 && !SaveData.instance.data.charWin[controller.charId])
+		else if (controller.pointer.state == CharPointer.SELECTMUSIC && controller.charId != ArcadeEnemy.RADEN && !SaveData.instance.data.charWin[controller.charId])
 		{
-			controller.pointer.SetState(4);
+			controller.pointer.SetState(CharPointer.ALLSELECTED);
 			print(controller.curBotIdx + " " + controller.ownedBots.Count);
 			controller.selectedBGMType = controller.BgmType[0];
 			this.ConfirmMusic(controller, false);
@@ -505,34 +505,34 @@ public class CharSelect : MonoBehaviour
 		}
 		// Movement input is ignored while a slide tween is still running and once the pointer is
 		// ready.
-		if (controller.isSliding || controller.pointer.state == 4)
+		if (controller.isSliding || controller.pointer.state == CharPointer.ALLSELECTED)
 		{
 			return;
 		}
-		if (controller.pointer.state == 1)
+		if (controller.pointer.state == CharPointer.SELECTCHARACTER)
 		{
 			if (human.IsAxisDown("hor", -1) || (anyCon && Controller.AnyControlAxisDown("hor", -1)))
 			{
-				this.MovePointer(controller, 2);
+				this.MovePointer(controller, LEFT);
 				return;
 			}
 			if (human.IsAxisDown("hor", 1) || (anyCon && Controller.AnyControlAxisDown("hor", 1)))
 			{
-				this.MovePointer(controller, 3);
+				this.MovePointer(controller, RIGHT);
 				return;
 			}
 			if (human.IsAxisDown("ver", 1) || (anyCon && Controller.AnyControlAxisDown("ver", 1)))
 			{
-				this.MovePointer(controller, 0);
+				this.MovePointer(controller, UP);
 				return;
 			}
 			if (human.IsAxisDown("ver", -1) || (anyCon && Controller.AnyControlAxisDown("ver", -1)))
 			{
-				this.MovePointer(controller, 1);
+				this.MovePointer(controller, DOWN);
 				return;
 			}
 		}
-		else if (controller.pointer.state == 3)
+		else if (controller.pointer.state == CharPointer.SELECTMUSIC)
 		{
 			if (human.IsAxisDown("hor", -1) || (anyCon && Controller.AnyControlAxisDown("hor", -1)))
 			{
@@ -545,16 +545,16 @@ public class CharSelect : MonoBehaviour
 				return;
 			}
 		}
-		else if (controller.pointer.state == 2)
+		else if (controller.pointer.state == CharPointer.ADJUSTBOTLEVEL)
 		{
 			if (human.IsAxisDown("hor", -1) || (anyCon && Controller.AnyControlAxisDown("hor", -1)))
 			{
-				this.ChangeBotLevel(controller, 2);
+				this.ChangeBotLevel(controller, LEFT);
 				return;
 			}
 			if (human.IsAxisDown("hor", 1) || (anyCon && Controller.AnyControlAxisDown("hor", 1)))
 			{
-				this.ChangeBotLevel(controller, 3);
+				this.ChangeBotLevel(controller, RIGHT);
 			}
 		}
 	}
@@ -562,38 +562,38 @@ public class CharSelect : MonoBehaviour
 	private void GetInputArcade()
 	{
 		Controller arcadePlayer = GameData.instance.arcadePlayer;
-		if (arcadePlayer.pointer.state == 1 && Controller.AnyControlButtonDown(Controller.CONFIRM))
+		if (arcadePlayer.pointer.state == CharPointer.SELECTCHARACTER && Controller.AnyControlButtonDown(Controller.CONFIRM))
 		{
 			this.SelectCharacter(arcadePlayer);
 		}
-		else if (arcadePlayer.pointer.state == 1 && Controller.AnyControlButtonDown(Controller.BACK))
+		else if (arcadePlayer.pointer.state == CharPointer.SELECTCHARACTER && Controller.AnyControlButtonDown(Controller.BACK))
 		{
 			this.Back();
 		}
-		if (arcadePlayer.isSliding || arcadePlayer.pointer.state == 4)
+		if (arcadePlayer.isSliding || arcadePlayer.pointer.state == CharPointer.ALLSELECTED)
 		{
 			return;
 		}
-		if (arcadePlayer.pointer.state == 1)
+		if (arcadePlayer.pointer.state == CharPointer.SELECTCHARACTER)
 		{
 			if (Controller.AnyControlAxisDown("hor", -1))
 			{
-				this.MovePointer(arcadePlayer, 2);
+				this.MovePointer(arcadePlayer, LEFT);
 				return;
 			}
 			if (Controller.AnyControlAxisDown("hor", 1))
 			{
-				this.MovePointer(arcadePlayer, 3);
+				this.MovePointer(arcadePlayer, RIGHT);
 				return;
 			}
 			if (Controller.AnyControlAxisDown("ver", 1))
 			{
-				this.MovePointer(arcadePlayer, 0);
+				this.MovePointer(arcadePlayer, UP);
 				return;
 			}
 			if (Controller.AnyControlAxisDown("ver", -1))
 			{
-				this.MovePointer(arcadePlayer, 1);
+				this.MovePointer(arcadePlayer, DOWN);
 			}
 		}
 	}
@@ -603,7 +603,7 @@ public class CharSelect : MonoBehaviour
 		if (human.curBotIdx + 1 < human.ownedBots.Count)
 		{
 			human.curBotIdx++;
-			human.ownedBots[human.curBotIdx].pointer.SetState(1);
+			human.ownedBots[human.curBotIdx].pointer.SetState(CharPointer.SELECTCHARACTER);
 			this.HoverCharacter(human.ownedBots[human.curBotIdx], human.ownedBots[human.curBotIdx].pointer.avaIdx, 0.4f);
 		}
 	}
@@ -622,7 +622,7 @@ public class CharSelect : MonoBehaviour
         // The bot being abandoned is cleared, then the previous picker is hovered on its old slot
         // and its pick is undone so it can choose again.
         Controller controller = human.ownedBots[human.curBotIdx + 1];
-        controller.pointer.SetState(0);
+        controller.pointer.SetState(CharPointer.CANTSELECT);
         this.HoverCharacter(controller, -1, 0.16f);
         if (human.curBotIdx == -1)
         {
@@ -662,14 +662,14 @@ public class CharSelect : MonoBehaviour
         {
             foreach (Controller human in GameData.instance.players[0])
             {
-                if (human.id != -1)
+                if (human.id != Controller.BOT)
                 {
                     GetInput(human);
                 }
             }
             foreach (Controller human in GameData.instance.players[1])    
             {
-                if (human.id != -1)
+                if (human.id != Controller.BOT)
                 {
                     GetInput(human);
                 }
@@ -685,7 +685,7 @@ public class CharSelect : MonoBehaviour
 	{
 		if (this.randomCounter <= 0f)
 		{
-			Vfx vfx = VfxManager.instance.GetVfx(34);
+			Vfx vfx = VfxManager.instance.GetVfx(VfxManager.CHARSTAR);
 			// Stars spawn on a circle of radius 28 around the origin and shrink toward the centre.
 			// They share randomCounter with RandomTick, so they spawn once every 0.04 s tick.
 			vfx.transform.position = Calc.RotatePoint(Vector2.zero, new Vector2(0f, 28f), UnityEngine.Random.Range(0, 360));
@@ -783,11 +783,11 @@ public class CharSelect : MonoBehaviour
 		// Bot level wraps within 1..5: stepping left from 1 gives 5, and stepping right from 5
 		// gives 1.
 		int maxLevel = 5;
-		if (dir == 2)
+		if (dir == LEFT)
 		{
 			con.botLevel--;
 		}
-		else if (dir == 3)
+		else if (dir == RIGHT)
 		{
 			con.botLevel++;
 		}
@@ -838,7 +838,7 @@ public class CharSelect : MonoBehaviour
         ArabicText abrText = con.pointer.bgm.bgmText[0].GetComponent<ArabicText>();
         // The alternate track can be toggled only for character 10 or for characters with a win on
         // record; otherwise the first BgmType entry stays selected.
-        if (con.charId == 10 || SaveData.instance.data.charWin[con.charId]) {
+        if (con.charId == ArcadeEnemy.RADEN || SaveData.instance.data.charWin[con.charId]) {
 			if (con.selectedBGMType == con.BgmType[0])
 				con.selectedBGMType = con.BgmType[1];
 			else
@@ -851,7 +851,7 @@ public class CharSelect : MonoBehaviour
 
 	private void MovePointer(Controller con, int dir)
 	{
-		if (dir == 0)
+		if (dir == UP)
 		{
 			// The grid has a top row 0..6 and a bottom row 7..11, with 12 as an extra slot. Up and
 			// down move by 6 except at the random slots 3 and 9, which have no vertical neighbour.
@@ -866,7 +866,7 @@ public class CharSelect : MonoBehaviour
 				return;
 			}
 		}
-		else if (dir == 1)
+		else if (dir == DOWN)
 		{
 			if (con.pointer.avaIdx >= 1 && con.pointer.avaIdx <= 5 && con.pointer.avaIdx != 3)
 			{
@@ -889,7 +889,7 @@ public class CharSelect : MonoBehaviour
 				return;
 			}
 		}
-		else if (dir == 2)
+		else if (dir == LEFT)
 		{
 			// Left and right wrap around within each row; on the bottom row the wrap passes
 			// through slot 12 when it is unlocked.
@@ -918,7 +918,7 @@ public class CharSelect : MonoBehaviour
 				this.HoverCharacter(con, con.pointer.avaIdx - 1, 0.16f);
 			}
 		}
-		else if (dir == 3)
+		else if (dir == RIGHT)
 		{
 			if (con.pointer.avaIdx == 6)
 			{
@@ -960,7 +960,7 @@ public class CharSelect : MonoBehaviour
 			}
 			con.pointer.textName.text = string.Empty;
 			con.pointer.textControl.DOFade(0f, 0f);
-			con.pointer.SetState(0);
+			con.pointer.SetState(CharPointer.CANTSELECT);
 			con.pointer.mugShot.sr.enabled = false;
 			this.ShowStats(con, true);
 			return;
@@ -998,15 +998,15 @@ public class CharSelect : MonoBehaviour
 		// so that up to four players on one avatar do not overlap.
 		if (avaIdx == 3 || avaIdx == 9)
 		{
-			con.pointer.SetPos(1);
+			con.pointer.SetPos(CharPointer.CENTER);
 		}
 		else if (avaIdx <= 2 || avaIdx == 7 || avaIdx == 8 || avaIdx == 12)
 		{
-			con.pointer.SetPos(0);
+			con.pointer.SetPos(CharPointer.LEFT);
 		}
 		else
 		{
-			con.pointer.SetPos(2);
+			con.pointer.SetPos(CharPointer.RIGHT);
 		}
 		float x = 0f;
 		float y = 0f;
@@ -1014,7 +1014,7 @@ public class CharSelect : MonoBehaviour
 		{
 			x = this.avatars[avaIdx].transform.position.x - this.avatars[avaIdx].sr.bounds.extents.x + con.pointer.sr.bounds.extents.x - 0.2f;
 			y = this.avatars[avaIdx].transform.position.y + this.avatars[avaIdx].sr.bounds.extents.y - con.pointer.sr.bounds.extents.y + 0.2f;
-			if (con.pointer.pos == 2)
+			if (con.pointer.pos == CharPointer.RIGHT)
 			{
 				x += 0.4f;
 			}
@@ -1023,7 +1023,7 @@ public class CharSelect : MonoBehaviour
 		{
 			x = this.avatars[avaIdx].transform.position.x + this.avatars[avaIdx].sr.bounds.extents.x - con.pointer.sr.bounds.extents.x + 0.2f;
 			y = this.avatars[avaIdx].transform.position.y + this.avatars[avaIdx].sr.bounds.extents.y - con.pointer.sr.bounds.extents.y + 0.2f;
-			if (con.pointer.pos == 0)
+			if (con.pointer.pos == CharPointer.LEFT)
 			{
 				x -= 0.4f;
 			}
@@ -1032,11 +1032,11 @@ public class CharSelect : MonoBehaviour
 		{
 			x = this.avatars[avaIdx].transform.position.x - this.avatars[avaIdx].sr.bounds.extents.x + con.pointer.sr.bounds.extents.x - 0.2f;
 			y = this.avatars[avaIdx].transform.position.y - this.avatars[avaIdx].sr.bounds.extents.y + con.pointer.sr.bounds.extents.y - 0.2f;
-			if (con.pointer.pos == 0)
+			if (con.pointer.pos == CharPointer.LEFT)
 			{
 				x += 0.4f;
 			}
-			else if (con.pointer.pos == 1)
+			else if (con.pointer.pos == CharPointer.CENTER)
 			{
 				x += 0.8f;
 			}
@@ -1045,11 +1045,11 @@ public class CharSelect : MonoBehaviour
 		{
 			x = this.avatars[avaIdx].transform.position.x + this.avatars[avaIdx].sr.bounds.extents.x - con.pointer.sr.bounds.extents.x + 0.2f;
 			y = this.avatars[avaIdx].transform.position.y - this.avatars[avaIdx].sr.bounds.extents.y + con.pointer.sr.bounds.extents.y - 0.2f;
-			if (con.pointer.pos == 2)
+			if (con.pointer.pos == CharPointer.RIGHT)
 			{
 				x -= 0.4f;
 			}
-			else if (con.pointer.pos == 1)
+			else if (con.pointer.pos == CharPointer.CENTER)
 			{
 				x -= 0.8f;
 			}
@@ -1098,7 +1098,7 @@ public class CharSelect : MonoBehaviour
 
 	private void ShowStats(Controller con, bool hide = false)
 	{
-		if (GameData.instance.versusType != 0 || hide)
+		if (GameData.instance.versusType != GameData.ONEVONE || hide)
 		{
 			for (int i = 0; i < this.textStats.Length / 2; i++)
 			{
@@ -1109,7 +1109,7 @@ public class CharSelect : MonoBehaviour
 				this.textStats[statIdx].gameObject.SetActive(false);
 				// Slot 4 (ULTRANAME) is text only and has no frame or bar entry, so the bar and
 				// frame arrays must not be touched for it.
-				if (statIdx % (this.textStats.Length / 2) != 4)
+				if (statIdx % (this.textStats.Length / 2) != ULTRANAME)
 				{
 					this.barStats[statIdx].transform.localScale = new Vector2(0f, 1f);
 					this.frameStats[statIdx].SetActive(false);
@@ -1125,7 +1125,7 @@ public class CharSelect : MonoBehaviour
 			if (con.pointer.avaIdx == -1 || this.unlockedCharIds.IndexOf(con.charId) == -1 || con.charId == 99)
 			{
 				this.textStats[statIdx].gameObject.SetActive(false);
-				if (statIdx % (this.textStats.Length / 2) != 4)
+				if (statIdx % (this.textStats.Length / 2) != ULTRANAME)
 				{
 					this.barStats[statIdx].transform.localScale = new Vector2(0f, 1f);
 					this.frameStats[statIdx].SetActive(false);
@@ -1136,7 +1136,7 @@ public class CharSelect : MonoBehaviour
 			{
 				// Otherwise, show stats
 				this.textStats[statIdx].gameObject.SetActive(true);
-				if (statIdx % (this.textStats.Length / 2) != 4)
+				if (statIdx % (this.textStats.Length / 2) != ULTRANAME)
 				{
 					this.frameStats[statIdx].SetActive(true);
 					this.barStats[statIdx].SetActive(true);
@@ -1144,32 +1144,32 @@ public class CharSelect : MonoBehaviour
 				float barScale = 0f;
 				switch (statIdx % (this.textStats.Length / 2))
 				{
-				case 0:
+				case POWER:
 					// Each stat bar is scaled by (value - min) / span; e.g. initPower 27 gives (27
 					// - 16) / 22 = 0.5, so the bar is half width. Values outside the min..min+span
 					// range give a scale below 0 or above 1.
 					barScale = (GameData.instance.data.characters[con.charId].initPower - 16f) / 22f;
 					break;
-				case 1:
+				case SPEED:
 					barScale = (GameData.instance.data.characters[con.charId].moveSpeed - 15f) / 24f;
 					break;
-				case 2:
+				case RANGE:
 					// The range bar uses collider area: width 6 by height 9 gives (54 - 27) / 27 =
 					// 1, a full bar.
 					barScale = (GameData.instance.data.characters[con.charId].collWidth * GameData.instance.data.characters[con.charId].collHeight - 27f) / 27f;
 					break;
-				case 3:
+				case ASPD:
 					// The attack speed bar is inverted, so a shorter smashActive gives a longer
 					// bar: 0.3 gives (0.5 - 0.3) / 0.4 = 0.5.
 					barScale = (0.5f - GameData.instance.data.characters[con.charId].smashActive) / 0.4f;
 					break;
-				case 4:
+				case ULTRANAME:
 					// Set the ultra name at the case 4 = ultra
 					this.textStats[statIdx].text = TextData.instance.charData.character[con.charId].ultraName;
 					break;
 				}
 				// Do the scaling of stats value sizes
-				if (statIdx % (this.textStats.Length / 2) != 4)
+				if (statIdx % (this.textStats.Length / 2) != ULTRANAME)
 				{
 					iTween.ScaleTo(this.barStats[statIdx], new Vector3(barScale, 1f, 1f), 0.4f);
 				}
@@ -1216,13 +1216,13 @@ public class CharSelect : MonoBehaviour
 		SoundManager.instance.PlayDelayedSfx(this.sfxChar[this.avatars[con.pointer.avaIdx].id], 0.2f);
 		con.pointer.textName.color = this.teamColors[(con.teamId == 1) ? 0 : 1];
 		con.pointer.textControl.color = con.pointer.textName.color;
-		if (con.id != -1) {
+		if (con.id != Controller.BOT) {
 			if (!GameData.instance.isArcade) {
-				if (con.charId == 10 || SaveData.instance.data.charWin[con.charId])
+				if (con.charId == ArcadeEnemy.RADEN || SaveData.instance.data.charWin[con.charId])
 				{
 					print("enter select music");
 					this.ShowBgmSelect(con);
-					con.pointer.SetState(3);
+					con.pointer.SetState(CharPointer.SELECTMUSIC);
 				}
 				else
 				{
@@ -1231,20 +1231,20 @@ public class CharSelect : MonoBehaviour
 					this.ConfirmMusic(con, false);
 					this.NextBotTurn(con);
 					con.pointer.textReady.gameObject.SetActive(true);
-					con.pointer.SetState(4);
+					con.pointer.SetState(CharPointer.ALLSELECTED);
 					this.AllSelected();
 				}
 			}
 			else
 			{
 				con.pointer.textReady.gameObject.SetActive(true);
-				con.pointer.SetState(4);
+				con.pointer.SetState(CharPointer.ALLSELECTED);
 				this.AllSelected();
 			}
 		}
 		else
 		{
-			con.pointer.SetState(2);
+			con.pointer.SetState(CharPointer.ADJUSTBOTLEVEL);
 			this.ShowBotLevel(con);
 		}
 		if (this.avatars[con.pointer.avaIdx].state == 0)
@@ -1263,13 +1263,13 @@ public class CharSelect : MonoBehaviour
 		SoundManager.instance.PlaySfx(SoundManager.instance.sfxBack);
 		if (con.charId == 99)
 		{
-			con.pointer.SetState(1);
+			con.pointer.SetState(CharPointer.SELECTCHARACTER);
 			con.pointer.textName.color = this.white;
 			con.pointer.textControl.color = this.white;
 			con.pointer.textReady.gameObject.SetActive(false);
 			return;
 		}
-		con.pointer.SetState(1);
+		con.pointer.SetState(CharPointer.SELECTCHARACTER);
 		con.pointer.textName.color = this.white;
 		con.pointer.textControl.color = this.white;
 		con.pointer.textReady.gameObject.SetActive(false);
@@ -1291,11 +1291,11 @@ public class CharSelect : MonoBehaviour
 	private void ConfirmLevel(Controller con)
 	{
 		con.pointer.botLevel.SetReady(true);
-		if (con.charId == 10 || SaveData.instance.data.charWin[con.charId])
+		if (con.charId == ArcadeEnemy.RADEN || SaveData.instance.data.charWin[con.charId])
 		{
 			this.ShowBgmSelect(con);
 		}
-		con.pointer.SetState(3);
+		con.pointer.SetState(CharPointer.SELECTMUSIC);
 		SoundManager.instance.PlaySfx(SoundManager.instance.sfxReady);
 	}
 
@@ -1306,11 +1306,11 @@ public class CharSelect : MonoBehaviour
 			SoundManager.instance.PlaySfx(SoundManager.instance.sfxReady);
 		}
 		con.pointer.bgm.SetReady(true);
-		if (con.id != -1)
+		if (con.id != Controller.BOT)
 		{
 			con.pointer.textReady.gameObject.SetActive(true);
 		}
-		con.pointer.SetState(4);
+		con.pointer.SetState(CharPointer.ALLSELECTED);
 		this.AllSelected();
 	}
 
@@ -1328,13 +1328,13 @@ public class CharSelect : MonoBehaviour
 	{
 		SoundManager.instance.PlaySfx(SoundManager.instance.sfxBack);
 		this.resetBGM(con);
-		if (con.id == -1)
+		if (con.id == Controller.BOT)
 		{
-			con.pointer.SetState(2);
+			con.pointer.SetState(CharPointer.ADJUSTBOTLEVEL);
 			con.pointer.botLevel.SetReady(false);
 			return;
 		}
-		con.pointer.SetState(1);
+		con.pointer.SetState(CharPointer.SELECTCHARACTER);
 		this.avatars[con.pointer.avaIdx].SetState((this.avatars[con.pointer.avaIdx].state == 3) ? ((con.teamId == 1) ? 2 : 1) : 0);
 	}
 
@@ -1346,14 +1346,14 @@ public class CharSelect : MonoBehaviour
 		bool allReady = true;
 		foreach (Controller human in this.humans)
 		{
-			if (human.pointer.state != 4)
+			if (human.pointer.state != CharPointer.ALLSELECTED)
 			{
 				allReady = false;
 			}
 		}
 		foreach (Controller bot in this.bots)
 		{
-			if (bot.pointer.state != 4)
+			if (bot.pointer.state != CharPointer.ALLSELECTED)
 			{
 				allReady = false;
 			}
@@ -1376,7 +1376,7 @@ public class CharSelect : MonoBehaviour
 		if (GameData.instance.isArcade)
 		{
 			GameData.instance.arcadeCurStage = -1;
-			Story.type = 0;
+			Story.type = Story.PROLOGUE;
 			this.Close("Story", 1.4f);
 			return;
 		}
