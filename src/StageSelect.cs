@@ -69,13 +69,13 @@ public class StageSelect : MonoBehaviour
             {
                 if (SaveData.instance.data.charWin[i])
                 {
-                    unlockedModeIds.Add(5);
+                    unlockedModeIds.Add(Gameplay.CHAOS);
                     break;
                 }
             }
         }
 
-        neptuneUnlocked = unlockedModeIds.IndexOf(5) == -1 ? false : true;
+        neptuneUnlocked = unlockedModeIds.IndexOf(Gameplay.CHAOS) != -1;
 
         // Background id 5 would map to planetPics[6] below, which InitPlanetPics hides, so entry
         // falls back to id 0.
@@ -268,7 +268,7 @@ public class StageSelect : MonoBehaviour
             planetName.text = "LOCKED";
             textMode.text = "LOCKED";
             gemLayout.sprite = layoutSprites[5];
-            if (planetPics[planetPicIdx].id == 99)
+            if (planetPics[planetPicIdx].id == Gameplay.MODE_RANDOM)
             {
                 Background.instance.SetId(6);
                 questionMark.SetActive(true);
@@ -299,7 +299,7 @@ public class StageSelect : MonoBehaviour
         // planet.
         GameData.instance.gameMode = planetPics[planetPicIdx].id;
 
-        if (planetPics[planetPicIdx].id == 99)
+        if (planetPics[planetPicIdx].id == Gameplay.MODE_RANDOM)
         {
             Background.instance.SetId(6);
             planetName.text = TextData.instance.data.stage[6];
@@ -363,19 +363,19 @@ public class StageSelect : MonoBehaviour
 
         // Random draws among pic indices (not ids) of unlocked planets other than random, then
         // hovers the drawn one, which sets gameMode to its id.
-        if (GameData.instance.gameMode == 99)
+        if (GameData.instance.gameMode == Gameplay.MODE_RANDOM)
         {
             HoverPlanet(planetPicIdx, false);
-            List<int> normalModeIds = new List<int>();
+            List<int> unlockedPicIdxs = new List<int>();
             for (int i = 0; i < planetPics.Length; i++)
             {
-                if (unlockedModeIds.IndexOf(planetPics[i].id) != -1 && planetPics[i].id != 99)
+                if (unlockedModeIds.IndexOf(planetPics[i].id) != -1 && planetPics[i].id != Gameplay.MODE_RANDOM)
                 {
-                    normalModeIds.Add(i);
+                    unlockedPicIdxs.Add(i);
                 }
             }
 
-            HoverPlanet(normalModeIds[Random.Range(0, normalModeIds.Count)], true);
+            HoverPlanet(unlockedPicIdxs[Random.Range(0, unlockedPicIdxs.Count)], true);
         }
 
         SoundManager.instance.PlaySfx(SoundManager.instance.sfxConfirm);
@@ -398,7 +398,7 @@ public class StageSelect : MonoBehaviour
         isActive = false;
 
         // Background 6 belongs to the random option and is reset when leaving.
-        if (planetPics[planetPicIdx].id == 99)
+        if (planetPics[planetPicIdx].id == Gameplay.MODE_RANDOM)
         {
             Background.instance.SetId(0);
         }
@@ -435,7 +435,7 @@ public class StageSelect : MonoBehaviour
         if (randomCounter <= 0)
         {
             randomCounter = 0.04f;
-            Vfx star = VfxManager.instance.GetVfx(34);
+            Vfx star = VfxManager.instance.GetVfx(VfxManager.CHARSTAR);
             // Starts on a ring of radius 28 around the origin, then moves to the center while
             // shrinking to zero; End is sent when the scale tween finishes.
             star.transform.position = Calc.RotatePoint(Vector2.zero, new Vector2(0, 28), Random.Range(0, 360));
