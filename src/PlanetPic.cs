@@ -31,7 +31,7 @@ public class PlanetPic : MonoBehaviour
     public void SetSprite()
     {
         // Random
-        if (id == 99)
+        if (id == Gameplay.MODE_RANDOM)
         {
             sr.sprite = sprites[state];
             border.sprite = borderSprites[2 + state];
