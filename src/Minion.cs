@@ -27,8 +27,8 @@ public class Minion : MonoBehaviour {
 		initPosX = transform.position.x;
 		SetHP(maxHp);
 
-		// Mode 0 uses the capsule collider; every other mode uses the circle collider.
-		if (GameData.instance.gameMode == 0)
+		// CLASSIC uses the capsule collider; every other mode uses the circle collider.
+		if (GameData.instance.gameMode == Gameplay.CLASSIC)
 			coll = GetComponent<CapsuleCollider2D>();
 		else
 			coll = GetComponent<CircleCollider2D>();
@@ -126,14 +126,14 @@ public class Minion : MonoBehaviour {
 		transform.position = new Vector2(initPosX - 0.5f * team.id, transform.position.y);
 		iTween.MoveTo(gameObject, iTween.Hash("x", initPosX, "time", 0.05f, "delay", isDamaged ? 0.2f : 0.05f));
 
-		if (GameData.instance.gameMode == 4)
+		if (GameData.instance.gameMode == Gameplay.RING)
 			team.goal.StopRing(0.05f + (isDamaged ? 0.2f : 0.05f));
 	}
 
 	public void SetTeam(Team _team)
 	{
 		team = _team;
-		transform.localScale = new Vector3((float)team.id, 1f, 1f);
+		transform.localScale = new Vector3(team.id, 1f, 1f);
 	}
 
 	public void SetChara(Character _chara)
