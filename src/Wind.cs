@@ -27,7 +27,7 @@ public class Wind : MonoBehaviour
 			// Team id used as x scale mirrors the effect toward the opposing side, which requires
 			// id to be +1 or -1.
 			vfx1.transform.localScale = new Vector2( chara.team.id, 1 );
-			vfx1.transform.position = new Vector2( 0, -1.9f );
+			vfx1.transform.position = new Vector2( 0, Constant.ARENAMIDY );
 			vfx1.Begin();
 			// Zero-time fade first hides the effect, so the delayed fade-in starts from
 			// transparent.
@@ -38,7 +38,7 @@ public class Wind : MonoBehaviour
 			vfx2.transform.localScale = new Vector2( chara.team.id, 1 );
 			// Second strip starts one 48-unit width behind the first, so the two tile and scroll
 			// as one continuous gust.
-			vfx2.transform.position = new Vector2( -48 * chara.team.id, -1.9f );
+			vfx2.transform.position = new Vector2( -48 * chara.team.id, Constant.ARENAMIDY );
 			vfx2.Begin();
 			iTween.FadeTo(vfx2.gameObject, iTween.Hash( "amount", 0, "time", 0 ));
 			iTween.FadeTo(vfx2.gameObject, iTween.Hash( "amount", 1, "time", 0.6f, "delay", 0.02f ));
@@ -94,11 +94,11 @@ public class Wind : MonoBehaviour
 			// the loop seamless.
 			if( ( vfx1.transform.position.x - 48 * chara.team.id ) * chara.team.id >= 0 )
 			{
-				vfx1.transform.position = new Vector2( -48 * chara.team.id, -1.9f );
+				vfx1.transform.position = new Vector2( -48 * chara.team.id, Constant.ARENAMIDY );
 			}
 			if( ( vfx2.transform.position.x - 48 * chara.team.id ) * chara.team.id >= 0 )
 			{
-				vfx2.transform.position = new Vector2( -48 * chara.team.id, -1.9f );
+				vfx2.transform.position = new Vector2( -48 * chara.team.id, Constant.ARENAMIDY );
 			}
 		}
 		else
