@@ -21,8 +21,8 @@ public class Gameplay : MonoBehaviour {
 	public const int MODE_RANDOM = 99;
 
 	/// <summary>
-	/// These are indices into sfxRound and fancy text types. Several are also used for their plain
-	/// value as character ids and rage amounts.
+	/// These are indices into sfxRound and fancy text types. Character ids, such as
+	/// ArcadeEnemy.RADEN, are a separate numbering.
 	/// </summary>
 	public const int SMASH = 5;
 	public const int STRIKE = 6;
@@ -274,8 +274,8 @@ public class Gameplay : MonoBehaviour {
 	//--------------------------------------------------
 	//For instantly play
 	private void InstantPlayers() {
-		// This is a fixed 2v2 bot setup on background 5. The character ids are 10 and WINNER2's
-		// value 8.
+		// This is a fixed 2v2 bot setup on background 5: each team has RADEN (character id 10)
+		// and character 8.
 		GameData.instance.versusType = 1; //2vs2
 		GameData.instance.maxScore = 3;
 		
@@ -286,13 +286,13 @@ public class Gameplay : MonoBehaviour {
 		GameData.instance.players[0].Add(GameData.instance.CreateBotController());
 		GameData.instance.players[0][0].teamId = 1;
 		GameData.instance.players[0][0].botLevel = 3;
-		GameData.instance.players[0][0].charId = 10;
+		GameData.instance.players[0][0].charId = ArcadeEnemy.RADEN;
 
 		
 		GameData.instance.players[0].Add(GameData.instance.CreateBotController());
 		GameData.instance.players[0][1].teamId = 1;
 		GameData.instance.players[0][1].botLevel = 3;
-		GameData.instance.players[0][1].charId = WINNER2;
+		GameData.instance.players[0][1].charId = 8;
 
 		
 		GameData.instance.players[1] = new List<Controller>();
@@ -300,13 +300,13 @@ public class Gameplay : MonoBehaviour {
 		GameData.instance.players[1].Add(GameData.instance.CreateBotController());
 		GameData.instance.players[1][0].teamId = -1;
 		GameData.instance.players[1][0].botLevel = 3;
-		GameData.instance.players[1][0].charId = WINNER2;
+		GameData.instance.players[1][0].charId = 8;
 
 
 		GameData.instance.players[1].Add(GameData.instance.CreateBotController());
 		GameData.instance.players[1][1].teamId = -1;
 		GameData.instance.players[1][1].botLevel = 3;
-		GameData.instance.players[1][1].charId = 10;
+		GameData.instance.players[1][1].charId = ArcadeEnemy.RADEN;
 
 
 		LoadBGM();
@@ -893,7 +893,7 @@ public class Gameplay : MonoBehaviour {
 				totalHuman++;
 			}
 			
-			if(c.charId == DOUBLESTRIKE && !GameData.instance.isArcade && !isBotFight) {
+			if(c.charId == ArcadeEnemy.RADEN && !GameData.instance.isArcade && !isBotFight) {
 					AchievementManager.instance.UnlockAchievement(AchievementManager.AchieveList.ACH_RADEN);
 				}
 		}
@@ -928,7 +928,7 @@ public class Gameplay : MonoBehaviour {
 				totalHuman++;
 			}
 			
-			if(c.charId == DOUBLESTRIKE && !GameData.instance.isArcade && !isBotFight) {
+			if(c.charId == ArcadeEnemy.RADEN && !GameData.instance.isArcade && !isBotFight) {
 					AchievementManager.instance.UnlockAchievement(AchievementManager.AchieveList.ACH_RADEN);
 				}
 		}
@@ -1388,21 +1388,21 @@ public class Gameplay : MonoBehaviour {
 		}
 		
 		// A dying minion gives its own character rage scaled by team size: 10 per character, or 20
-		// for character id 10 in arcade. That makes 20 in a 2v2. DOUBLESTRIKE is used here only
-		// for its value 10. No rage is added at 50 or during an ultra.
+		// for RADEN (character id 10) in arcade. That makes 20 in a 2v2. No rage is added at 50
+		// or during an ultra.
 		if(minion.chara.rage != 50 && !minion.chara.isUltra) {
 			
-			if(minion.chara.id == DOUBLESTRIKE && GameData.instance.isArcade)
+			if(minion.chara.id == ArcadeEnemy.RADEN && GameData.instance.isArcade)
 				SetRage(minion.chara, minion.chara.rage + 20 * minion.team.chars.Count);
 			else
-				SetRage(minion.chara, minion.chara.rage + DOUBLESTRIKE * minion.team.chars.Count);
+				SetRage(minion.chara, minion.chara.rage + 10 * minion.team.chars.Count);
 		}
 
-		// Every character on the other team gets 5, or 10 for character id 10 in arcade.
+		// Every character on the other team gets 5, or 10 for RADEN in arcade.
 		foreach(Character c in otherTeam.chars) {
 			if(c.rage != 50 && !c.isUltra) {
-				if(c.id == DOUBLESTRIKE && GameData.instance.isArcade)
-					SetRage(c, c.rage + DOUBLESTRIKE);
+				if(c.id == ArcadeEnemy.RADEN && GameData.instance.isArcade)
+					SetRage(c, c.rage + 10);
 				else
 					SetRage(c, c.rage + 5);
 			}
@@ -1771,10 +1771,10 @@ public class Gameplay : MonoBehaviour {
 						canvas.arcadeWin = true;
 						
 						if(mode != MINIGAME) {
-							// Beating an opponent with character id 10 ends the arcade story. The
+							// Beating RADEN (character id 10) ends the arcade story. The
 							// stage is set to -1, and the win is recorded for the player's
 							// character and saved.
-							if(teams[1].chars[0].id == DOUBLESTRIKE) {
+							if(teams[1].chars[0].id == ArcadeEnemy.RADEN) {
 								AchievementManager.instance.StoryIncrement();
 								GameData.instance.arcadeCurStage = -1;
 								SaveData.instance.data.charWin[teams[0].chars[0].id] = true;
