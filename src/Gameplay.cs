@@ -276,7 +276,7 @@ public class Gameplay : MonoBehaviour {
 	private void InstantPlayers() {
 		// This is a fixed 2v2 bot setup on background 5: each team has RADEN (character id 10)
 		// and character 8.
-		GameData.instance.versusType = 1; //2vs2
+		GameData.instance.versusType = GameData.TWOVTWO; //2vs2
 		GameData.instance.maxScore = 3;
 		
 		Background.instance.SetId(5);
@@ -381,7 +381,7 @@ public class Gameplay : MonoBehaviour {
 	private void StartGame () {
 		SoundManager.instance.PlayBgm(GameplayBGM.instance.Normal, false);
 
-		Vfx vfx = VfxManager.instance.GetVfx(8);
+		Vfx vfx = VfxManager.instance.GetVfx(VfxManager.BALLSPAWN);
 		vfx.transform.position = ballPos;
 
 		// A zero-time fade on this object is a 0.6 s timer that calls Show on the ball.
@@ -474,7 +474,7 @@ public class Gameplay : MonoBehaviour {
 	}
 	//--------------------------------------------------
 	private void PlayVfxNumber() {
-		// The vfx index is 15 + curRound, so round 1 uses 16.
+		// The vfx index is 15 + curRound, so round 1 uses NUMBER1 (16).
 		Vfx vfx = VfxManager.instance.GetVfx(15 + curRound);
 		vfx.transform.position = numberRound.transform.position;
 		vfx.Begin();
@@ -1437,7 +1437,7 @@ public class Gameplay : MonoBehaviour {
 						
 						if(deadMinion != null) {
 							SoundManager.instance.PlaySfx(c.sfxUltra[12]);
-							Vfx vfx = VfxManager.instance.GetVfx(26 + _team.idx);
+							Vfx vfx = VfxManager.instance.GetVfx(VfxManager.SNATCH1 + _team.idx);
 							vfx.transform.localScale = new Vector2(deadMinion.team.id, 1);
 							vfx.transform.position = deadMinion.transform.position;
 							vfx.Begin();
@@ -1446,7 +1446,7 @@ public class Gameplay : MonoBehaviour {
 							origin = ball.transform.position;
 						}
 						
-						Vfx vfx2 = VfxManager.instance.GetVfx(35);
+						Vfx vfx2 = VfxManager.instance.GetVfx(VfxManager.SNATCHPART);
 						vfx2.transform.position = origin;
 						vfx2.Begin();
 						
@@ -2045,7 +2045,7 @@ public class Gameplay : MonoBehaviour {
 			isBotFight = true;
 			canvas.ShowTextPress();
 			
-			GameData.instance.versusType = 0; //1on1
+			GameData.instance.versusType = GameData.ONEVONE; //1on1
 			GameData.instance.maxScore = 2;
 			
 			// gameMode is a random index below allModeIds.Count used directly as the mode. charId
