@@ -484,7 +484,7 @@ public class Gameplay : MonoBehaviour {
 	//--------------------------------------------------
 	private void PlayFancySmash () {
 		SoundManager.instance.PlaySfx(sfxRound [SMASH]);
-		GameObject go = Instantiate(fancySmashPre, new Vector2(0,-1.9f), Quaternion.identity) as GameObject;
+		GameObject go = Instantiate(fancySmashPre, new Vector2(0,Constant.ARENAMIDY), Quaternion.identity) as GameObject;
 		iTween.FadeTo(go, iTween.Hash("alpha", 0, "time", 0.4f, "delay", 0.6f));
 		ShowFancyText(DOUBLESTRIKE, 0.6f);
 	}
@@ -826,8 +826,8 @@ public class Gameplay : MonoBehaviour {
 		teams[0].goal.hp = teams[1].goal.hp = teams[0].hp;
 		
 		if(mode == CLASSIC || mode == BUMPER) {
-			teams[0].goal.transform.position = new Vector2(-22.2f,-1.9f);
-			teams[1].goal.transform.position = new Vector2(22.2f,-1.9f);
+			teams[0].goal.transform.position = new Vector2(-22.2f,Constant.ARENAMIDY);
+			teams[1].goal.transform.position = new Vector2(22.2f,Constant.ARENAMIDY);
 		} else if(mode == CIRCLE) {
 			teams[0].goal.transform.position = new Vector2(-22,-2.3f);
 			teams[1].goal.transform.position = new Vector2(22,-2.3f);
@@ -849,8 +849,8 @@ public class Gameplay : MonoBehaviour {
 			teams[1].goal.transform.position = new Vector2(22, 6.5f);
 			teams[1].goal2.transform.position = new Vector2(22,-10.1f);
 		} else if(mode == RING) {
-			teams[0].goal.transform.position = new Vector2(-19.6f,-1.9f);
-			teams[1].goal.transform.position = new Vector2(19.6f,-1.9f);
+			teams[0].goal.transform.position = new Vector2(-19.6f,Constant.ARENAMIDY);
+			teams[1].goal.transform.position = new Vector2(19.6f,Constant.ARENAMIDY);
 		}
 	}
 	//--------------------------------------
@@ -864,9 +864,9 @@ public class Gameplay : MonoBehaviour {
 			chara.Init(c, teams[0]);
 			
 			if(teams[0].players.Count == 1) {
-				spawnY = -1.9f;
+				spawnY = Constant.ARENAMIDY;
 			} else {
-				spawnY = -1.9f + (teams[0].players.IndexOf(c) == 0? 5 : -5);
+				spawnY = Constant.ARENAMIDY + (teams[0].players.IndexOf(c) == 0? 5 : -5);
 			}
 			
 			// Spawn X puts the collider edge at -15 for teams[0] and 15 for teams[1]. With two
@@ -904,9 +904,9 @@ public class Gameplay : MonoBehaviour {
 			chara.Init(c, teams[1]);
 			
 			if(teams[1].players.Count == 1) {
-				spawnY = -1.9f;
+				spawnY = Constant.ARENAMIDY;
 			} else {
-				spawnY = -1.9f + (teams[1].players.IndexOf(c) == 0? 5 : -5);
+				spawnY = Constant.ARENAMIDY + (teams[1].players.IndexOf(c) == 0? 5 : -5);
 			}
 			
 			chara.transform.position = new Vector2(charSpawnX - chara.collWidth/2,spawnY);
@@ -1129,7 +1129,7 @@ public class Gameplay : MonoBehaviour {
 		float minX = -maxX;
 		
 		float maxY = 13.5f;
-		float minY = -maxY + 3.8f;
+		float minY = -maxY + Constant.ARENAOFFSET;
 		
 		for(int i=0;i<maxAsteroid;i++) {
 			x = Random.Range(minX, maxX);
@@ -1302,9 +1302,9 @@ public class Gameplay : MonoBehaviour {
 
 		float spawnY;
 		if(c.team.players.Count == 1) {
-			spawnY = -1.9f;
+			spawnY = Constant.ARENAMIDY;
 		} else {
-			spawnY = -1.9f + (c.team.players.IndexOf(c.player) == 0? 5 : -5);
+			spawnY = Constant.ARENAMIDY + (c.team.players.IndexOf(c.player) == 0? 5 : -5);
 		}
 
 		GameObject go = Instantiate(rageFacePre)as GameObject;
@@ -1820,11 +1820,11 @@ public class Gameplay : MonoBehaviour {
 	}
 	
 	private void PlayFancyStrike1 () {
-		GameObject go = Instantiate(fancyStrikePre[0], new Vector2(0,-1.9f), Quaternion.identity) as GameObject;
+		GameObject go = Instantiate(fancyStrikePre[0], new Vector2(0,Constant.ARENAMIDY), Quaternion.identity) as GameObject;
 		iTween.FadeTo(go, iTween.Hash("alpha", 0, "time", 0.4f, "delay", 0.6f));
 	}
 	private void PlayFancyStrike2 () {
-		GameObject go = Instantiate(fancyStrikePre[1], new Vector2(0,-1.9f), Quaternion.identity) as GameObject;
+		GameObject go = Instantiate(fancyStrikePre[1], new Vector2(0,Constant.ARENAMIDY), Quaternion.identity) as GameObject;
 		iTween.FadeTo(go, iTween.Hash("alpha", 0, "time", 0.4f, "delay", 0.6f));
 	}
 	
@@ -1988,14 +1988,14 @@ public class Gameplay : MonoBehaviour {
 	}
 	//--------------------------------------
 	private void PlayFancyTime () {
-		GameObject go = Instantiate(fancyTimePre, new Vector2(0,-1.9f), Quaternion.identity) as GameObject;
+		GameObject go = Instantiate(fancyTimePre, new Vector2(0,Constant.ARENAMIDY), Quaternion.identity) as GameObject;
 		go.transform.localScale = new Vector2(0.4f, 0.4f);
 		iTween.ScaleTo(go, iTween.Hash("scale", new Vector3(1, 1, 1), "time", 0.5f, "easetype", iTween.EaseType.easeOutBounce));
 		iTween.FadeTo(go, iTween.Hash("alpha", 0, "time", 0.8f, "delay", 0.4f));
 	}
 	//--------------------------------------
 	private void PlayFancyTie () {		
-		GameObject go = Instantiate(fancyTiePre, new Vector2(0,-1.9f), Quaternion.identity) as GameObject;
+		GameObject go = Instantiate(fancyTiePre, new Vector2(0,Constant.ARENAMIDY), Quaternion.identity) as GameObject;
 		go.transform.localScale = new Vector2(0, 0);
 		iTween.FadeTo(go, 0, 0.01f);
 		iTween.ScaleTo(go, iTween.Hash("scale", new Vector3(1, 1, 1), "time", 0.01f));
@@ -2004,7 +2004,7 @@ public class Gameplay : MonoBehaviour {
 	}
 	//--------------------------------------
 	private FancyText ShowFancyText(int type, float delay = 0, FancyText.Callback callback = null) {
-		FancyText fancyText = (Instantiate(fancyTextPre, new Vector2(0,-1.9f), Quaternion.identity) as GameObject).GetComponent<FancyText>();
+		FancyText fancyText = (Instantiate(fancyTextPre, new Vector2(0,Constant.ARENAMIDY), Quaternion.identity) as GameObject).GetComponent<FancyText>();
 		fancyText.SetType(type);
 		fancyText.GetComponent<FancyText>().Begin(delay, callback);
 		
