@@ -1567,30 +1567,29 @@ public class Gameplay : MonoBehaviour {
 	}
 
 	private void TimeUpWinner() {
-		Team winningTeam = null;
+		Team losingTeam = null;
 
-		// Despite its name, winningTeam ends up holding the team with fewer hp. Its characters and
-		// goal die, and DestroyGoal then gives the round to the other team. Equal hp leaves it
-		// null and the round is a draw.
+		// losingTeam is the team with fewer hp. Its characters and goal die, and DestroyGoal then
+		// gives the round to the other team. Equal hp leaves it null and the round is a draw.
 		if(teams[0].hp > teams[1].hp) {
-			winningTeam = teams[1];
+			losingTeam = teams[1];
 		} else if(teams[1].hp > teams[0].hp) {
-			winningTeam = teams[0];
+			losingTeam = teams[0];
 		}
 
-		if(winningTeam != null) {
-			foreach(Character c in winningTeam.chars) {
+		if(losingTeam != null) {
+			foreach(Character c in losingTeam.chars) {
 				c.Die();
 			}
-			winningTeam.goal.Die();
+			losingTeam.goal.Die();
 			
 			if(mode == CORNER) {
-				winningTeam.goal2.Die();
+				losingTeam.goal2.Die();
 			}
 			
-			ShowRektFace(winningTeam);
+			ShowRektFace(losingTeam);
 			
-			iTween.FadeTo(gameObject, iTween.Hash("alpha", 1, "time", 0, "delay", 0.1f, "oncomplete", "DestroyGoal", "oncompleteparams", winningTeam));  
+			iTween.FadeTo(gameObject, iTween.Hash("alpha", 1, "time", 0, "delay", 0.1f, "oncomplete", "DestroyGoal", "oncompleteparams", losingTeam));  
 		} else {
 			foreach(Character c in chars) {
 				c.Die();
@@ -2006,7 +2005,7 @@ public class Gameplay : MonoBehaviour {
 	private FancyText ShowFancyText(int type, float delay = 0, FancyText.Callback callback = null) {
 		FancyText fancyText = (Instantiate(fancyTextPre, new Vector2(0,Constant.ARENAMIDY), Quaternion.identity) as GameObject).GetComponent<FancyText>();
 		fancyText.SetType(type);
-		fancyText.GetComponent<FancyText>().Begin(delay, callback);
+		fancyText.Begin(delay, callback);
 		
 		return fancyText;
 	}
