@@ -969,27 +969,27 @@ public class Gameplay : MonoBehaviour {
 			bgUltraSide.transform.position = new Vector2(-48 * c.team.id, 0);
 			bgUltraSide.Stop();
 			
-			UltraLine uLineChara = (Instantiate(ultraLinePre) as GameObject).GetComponent<UltraLine>();
-			ultraLines.Add(uLineChara);
-			uLineChara.Init(c, 1);
-			uLineChara.Stop();
+			UltraLine uLine = (Instantiate(ultraLinePre) as GameObject).GetComponent<UltraLine>();
+			ultraLines.Add(uLine);
+			uLine.Init(c, 1);
+			uLine.Stop();
 			
-			uLineChara = (Instantiate(ultraLinePre) as GameObject).GetComponent<UltraLine>();
-			ultraLines.Add(uLineChara);
-			uLineChara.Init(c, 1);
-			uLineChara.transform.position = new Vector2(-48 * c.team.id, 0);
-			uLineChara.Stop();
+			uLine = (Instantiate(ultraLinePre) as GameObject).GetComponent<UltraLine>();
+			ultraLines.Add(uLine);
+			uLine.Init(c, 1);
+			uLine.transform.position = new Vector2(-48 * c.team.id, 0);
+			uLine.Stop();
 			
-			uLineChara = (Instantiate(ultraLinePre) as GameObject).GetComponent<UltraLine>();
-			ultraLines.Add(uLineChara);
-			uLineChara.Init(c, 2);
-			uLineChara.Stop();
+			uLine = (Instantiate(ultraLinePre) as GameObject).GetComponent<UltraLine>();
+			ultraLines.Add(uLine);
+			uLine.Init(c, 2);
+			uLine.Stop();
 			
-			uLineChara = (Instantiate(ultraLinePre) as GameObject).GetComponent<UltraLine>();
-			ultraLines.Add(uLineChara);
-			uLineChara.Init(c, 2);
-			uLineChara.transform.position = new Vector2(-48 * c.team.id, 0);
-			uLineChara.Stop();
+			uLine = (Instantiate(ultraLinePre) as GameObject).GetComponent<UltraLine>();
+			ultraLines.Add(uLine);
+			uLine.Init(c, 2);
+			uLine.transform.position = new Vector2(-48 * c.team.id, 0);
+			uLine.Stop();
 		}
 	}
 	//--------------------------------------
