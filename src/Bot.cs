@@ -127,7 +127,7 @@ public class Bot
         charPos = chara.transform.position;
 
         enemyTeamHp = enemyTeam.hp;
-        if (game.mode == 4)
+        if (game.mode == Gameplay.RING)
             enemyGoalPos = enemyTeam.goal.transform.position;
 
         if (partner != null)
@@ -239,8 +239,8 @@ public class Bot
         if (Random.Range(0, 100) < navigateChance)
         {
             // Near the enemy goal, it lines up within 2 units vertically before pushing forward;
-            // mode 0 skips this.
-            if (Mathf.Abs(enemyGoalPos.x - charPos.x) < 8.0f && game.mode != 0)
+            // CLASSIC skips this.
+            if (Mathf.Abs(enemyGoalPos.x - charPos.x) < 8.0f && game.mode != Gameplay.CLASSIC)
             {
                 float dy = enemyGoalPos.y - charPos.y;
                 
@@ -325,7 +325,7 @@ public class Bot
                     if (chara.id == 0 || chara.radenUltra == 0)
                         chance += (chara.isUltra) ? 20 : 10;
                     else if (chara.id == 5 && ballVelo.magnitude > 4.0f)
-                        chance -= (charPos.x - (-team.id * 48/2)) * team.id * 1.5f;
+                        chance -= (charPos.x - (-team.id * Constant.SCREENW/2)) * team.id * 1.5f;
                     
                     if (Random.Range(0, 100) < chance)
                     {
@@ -354,7 +354,7 @@ public class Bot
                 {
                     if (enemy.id == 6 || enemy.radenUltra == 6)
                     {
-                        if (enemy.isUltra && Mathf.Abs(charPos.x - (-team.id * 48/2)) < 5)
+                        if (enemy.isUltra && Mathf.Abs(charPos.x - (-team.id * Constant.SCREENW/2)) < 5)
                             inputH = team.id;
                     }
                 }
