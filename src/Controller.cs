@@ -125,7 +125,7 @@ public class Controller : MonoBehaviour
 			// device name.
 			return Input.GetButtonDown(names[id] + "_" + buttonName);
 		}
-		else if (Constant.PSMODE == true)
+		else if (Constant.PSMODE)
 		{
 			// In PS mode the face buttons rotate: SMASH is read as joystick button 2, DASH as 0
 			// and ULTRA as 1; PAUSE is handled earlier.
@@ -203,7 +203,7 @@ public class Controller : MonoBehaviour
 
 	public bool GetButtonUp (string buttonName)
 	{
-		if (Constant.PSMODE == true)
+		if (Constant.PSMODE)
 		{
 			switch (buttonName) {
 			case SMASH:
@@ -238,7 +238,7 @@ public class Controller : MonoBehaviour
 			}
 			return Input.GetButtonUp(names[id] + "_" + buttonName);
 		}
-		else if(Constant.SWITCHMODE == true)
+		else if(Constant.SWITCHMODE)
 		{
 			if(npadStyle == NpadStyle.JoyLeft || npadStyle == NpadStyle.JoyRight)
 				return GetJoyConButtonUp (buttonName);
@@ -384,7 +384,7 @@ public class Controller : MonoBehaviour
 	/// </summary>
 	public static int GetControlLRDown ()
 	{
-		int isInput = 0;
+		int pressCode = 0;
 		for (int p = 0; p < GameData.instance.controllers.Count; p++)
 		{
 			Controller con = GameData.instance.controllers[p];
@@ -392,31 +392,31 @@ public class Controller : MonoBehaviour
 			nn.hid.Npad.GetState(ref con.npadState[6], con.npadId, con.npadStyle);
 
 			if(con.npadStyle == NpadStyle.Handheld || con.npadStyle == NpadStyle.FullKey || con.npadStyle == NpadStyle.JoyDual)
-				isInput = 10 + p;
+				pressCode = 10 + p;
 			else
-				isInput = 20 + p;
+				pressCode = 20 + p;
 			
 			if(con.npadState[5].GetButton(NpadButton.L) && con.npadState[5].GetButton(NpadButton.R))
 			{
-				isInput += 100;
+				pressCode += 100;
 				break;
 			}
 			
 			if(con.npadState[5].GetButton(NpadButton.LeftSL) && con.npadState[5].GetButton(NpadButton.LeftSR))
 			{
-				isInput += 200;
+				pressCode += 200;
 				break;
 			}
 			
 			if(con.npadState[5].GetButton(NpadButton.RightSL) && con.npadState[5].GetButton(NpadButton.RightSR))
 			{
-				isInput += 300;
+				pressCode += 300;
 				break;
 			}
 			
-			isInput = 9;
+			pressCode = 9;
 		}
-		return isInput;
+		return pressCode;
 	}
 
 	public bool GetJoyConButtonDown (string buttonName)
@@ -632,7 +632,7 @@ public class Controller : MonoBehaviour
 
 	private void Update ()
 	{
-		if(Constant.SWITCHMODE == false && Constant.PSMODE == false)
+		if(!Constant.SWITCHMODE && !Constant.PSMODE)
 		{
 			return;
 		}
@@ -675,7 +675,7 @@ public class Controller : MonoBehaviour
 
 	public void StartVibration (string filename, float dur)
 	{
-		if(Constant.SWITCHMODE == false && Constant.PSMODE == false)
+		if(!Constant.SWITCHMODE && !Constant.PSMODE)
 		{
 			return;
 		}
@@ -757,18 +757,18 @@ public class Controller : MonoBehaviour
 	/// </summary>
 	private int buttonNameToNumber (string buttonName)
 	{
-		int n = 0;
+		int buttonNumber = 0;
 		
 		switch (buttonName) {
 		
 		case DASHL:
-			n = 4;
+			buttonNumber = 4;
 			break;
 		case DASHR:
-			n = 5;
+			buttonNumber = 5;
 			break;
 		}
 		
-		return n;
+		return buttonNumber;
 	}
 }
