@@ -88,7 +88,7 @@ public class NewController
 		{
 			// The raw axis is truncated to -1, 0 or 1 and compared with dir (UP/RIGHT = 1,
 			// DOWN/LEFT = -1). Non-keyboard types always return false.
-			result = ((int)Input.GetAxisRaw("key" + conNum + "_" + buttonNames[axisId]) == dir ? true : false);
+			result = ((int)Input.GetAxisRaw("key" + conNum + "_" + buttonNames[axisId]) == dir);
 		}
 
 		return result;
