@@ -196,16 +196,16 @@ public class Options : MonoBehaviour
     /// value change and after a save reset.
     /// </summary>
     private void initializeOptions(){
-        SoundMusicArrow[0] = selectedOption.leftArrow[2].GetComponent<SpriteRenderer>();
-        SoundMusicArrow[1] = selectedOption.rightArrow[2].GetComponent<SpriteRenderer>();
-        SoundMusicArrow[2] = selectedOption.leftArrow[3].GetComponent<SpriteRenderer>();
-        SoundMusicArrow[3] = selectedOption.rightArrow[3].GetComponent<SpriteRenderer>();
+        SoundMusicArrow[0] = selectedOption.leftArrow[SOUND].GetComponent<SpriteRenderer>();
+        SoundMusicArrow[1] = selectedOption.rightArrow[SOUND].GetComponent<SpriteRenderer>();
+        SoundMusicArrow[2] = selectedOption.leftArrow[MUSIC].GetComponent<SpriteRenderer>();
+        SoundMusicArrow[3] = selectedOption.rightArrow[MUSIC].GetComponent<SpriteRenderer>();
         // Rest X for every row's arrows is taken from row 0, so all rows' arrows must share that
         // X.
         leftArrowX = selectedOption.leftArrow[0].transform.position.x;
         rightArrowX = selectedOption.rightArrow[0].transform.position.x;
 
-        selectedOption.fullscreenText.text = currentFullScreen == true ? "ON" : "OFF";
+        selectedOption.fullscreenText.text = currentFullScreen ? "ON" : "OFF";
         selectedOption.resolutionText.text = ResolutionManager.instance.resolution[currentResolutionidx].width.ToString() + "x" + ResolutionManager.instance.resolution[currentResolutionidx].height.ToString();
 
         for (int i = 0; i < SoundMusicArrow.Length; i++)
@@ -227,7 +227,7 @@ public class Options : MonoBehaviour
 
         // On entry, language loading is delayed to 1.35 s, just before texts fade in at 1.4 s.
         // Later calls reload after 0.1 s. SetOptionsLanguage clears isFirst.
-        float delay = isFirst == true ? 1.35f : 0.1f;
+        float delay = isFirst ? 1.35f : 0.1f;
         print(delay);
         Invoke("initLang", delay);
         Text[] langs = selectedOption.LanguageValues;
@@ -842,7 +842,7 @@ public class Options : MonoBehaviour
 
     private void HighlightCurrentClearSave(bool yes)
     {
-        clearOptions[currentConfirmation].color = yes == true ? hoverColor : idleColor;
+        clearOptions[currentConfirmation].color = yes ? hoverColor : idleColor;
     }
 
     /// <summary>
@@ -851,14 +851,14 @@ public class Options : MonoBehaviour
     /// </summary>
     void HighlightCurrentSetting(bool yes)
     {
-        settings[currentSetting].color = yes == true ? hoverColor : idleColor;
+        settings[currentSetting].color = yes ? hoverColor : idleColor;
 
-        if (currentSetting == 0)
+        if (currentSetting == SCREENRESOLUTION)
         {
-            if (yes == true)
+            if (yes)
             {
                 iTween.MoveTo(selectedOption.leftArrow[SCREENRESOLUTION], iTween.Hash("x", leftArrowX - 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
-                iTween.MoveTo(selectedOption.rightArrow[0], iTween.Hash("x", rightArrowX + 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
+                iTween.MoveTo(selectedOption.rightArrow[SCREENRESOLUTION], iTween.Hash("x", rightArrowX + 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
             }
             else
             {
@@ -868,9 +868,9 @@ public class Options : MonoBehaviour
                 selectedOption.rightArrow[SCREENRESOLUTION].transform.position = new Vector2(rightArrowX, selectedOption.rightArrow[SCREENRESOLUTION].transform.position.y);
             }
         }
-        else if (currentSetting == 1)
+        else if (currentSetting == FULLSCREEN)
         {
-            if (yes == true)
+            if (yes)
             {
                 iTween.MoveTo(selectedOption.leftArrow[FULLSCREEN], iTween.Hash("x", leftArrowX - 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
                 iTween.MoveTo(selectedOption.rightArrow[FULLSCREEN], iTween.Hash("x", rightArrowX + 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
@@ -883,9 +883,9 @@ public class Options : MonoBehaviour
                 selectedOption.rightArrow[FULLSCREEN].transform.position = new Vector2(rightArrowX, selectedOption.rightArrow[FULLSCREEN].transform.position.y);
             }
         }
-        else if (currentSetting == 2)
+        else if (currentSetting == SOUND)
         {
-            if (yes == true)
+            if (yes)
             {
                 iTween.MoveTo(selectedOption.leftArrow[SOUND], iTween.Hash("x", leftArrowX - 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
                 iTween.MoveTo(selectedOption.rightArrow[SOUND], iTween.Hash("x", rightArrowX + 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
@@ -898,9 +898,9 @@ public class Options : MonoBehaviour
                 selectedOption.rightArrow[SOUND].transform.position = new Vector2(rightArrowX, selectedOption.rightArrow[SOUND].transform.position.y);
             }
         }
-        else if (currentSetting == 3)
+        else if (currentSetting == MUSIC)
         {
-            if (yes == true)
+            if (yes)
             {
                 iTween.MoveTo(selectedOption.leftArrow[MUSIC], iTween.Hash("x", leftArrowX - 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
                 iTween.MoveTo(selectedOption.rightArrow[MUSIC], iTween.Hash("x", rightArrowX + 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
@@ -913,9 +913,9 @@ public class Options : MonoBehaviour
                 selectedOption.rightArrow[MUSIC].transform.position = new Vector2(rightArrowX, selectedOption.rightArrow[MUSIC].transform.position.y);
             }
         }
-        else if (currentSetting == 4)
+        else if (currentSetting == RUMBLE)
         {
-            if (yes == true)
+            if (yes)
             {
                 iTween.MoveTo(selectedOption.leftArrow[RUMBLE], iTween.Hash("x", leftArrowX - 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
                 iTween.MoveTo(selectedOption.rightArrow[RUMBLE], iTween.Hash("x", rightArrowX + 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
@@ -928,14 +928,14 @@ public class Options : MonoBehaviour
                 selectedOption.rightArrow[RUMBLE].transform.position = new Vector2(rightArrowX, selectedOption.rightArrow[RUMBLE].transform.position.y);
             }
         }
-        else if (currentSetting == 5)
+        else if (currentSetting == LANGUAGE)
         {
             // The language row also tints every language label, not just the selected one.
             foreach (var item in selectedOption.LanguageValues)
             {
-                item.color = yes == true ? hoverColor : idleColor;
+                item.color = yes ? hoverColor : idleColor;
             }
-            if (yes == true)
+            if (yes)
             {
                 iTween.MoveTo(selectedOption.leftArrow[LANGUAGE], iTween.Hash("x", leftArrowX - 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
                 iTween.MoveTo(selectedOption.rightArrow[LANGUAGE], iTween.Hash("x", rightArrowX + 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
