@@ -237,8 +237,8 @@ public class Options : MonoBehaviour
             // Every label is pushed aside, then only the saved language is put back at x 0.
             lang.rectTransform.DOAnchorPosX(13.92f,0);
         }
-        int tempLanguageIndex = getLang();
-        langs[tempLanguageIndex].rectTransform.DOAnchorPosX(0,0);
+        int languageIndex = getLang();
+        langs[languageIndex].rectTransform.DOAnchorPosX(0,0);
 
         // Rumble label index 0 means off and 1 means on; changeBool uses the same mapping.
         if(SaveData.instance.data.rumbleOn){
@@ -784,7 +784,7 @@ public class Options : MonoBehaviour
     /// Wraps from -1 to APPLY and from APPLY + 1 to 0. The previous row is unhighlighted before
     /// currentSetting changes.
     /// </summary>
-    void HoverSetting(int _setting)
+    void HoverSetting(int setting)
     {
         SoundManager.instance.PlaySfx(SoundManager.instance.sfxHover);
 
@@ -793,7 +793,7 @@ public class Options : MonoBehaviour
 
         // currentSetting is -1 before the first hover, when there is nothing to unhighlight.
         if (currentSetting != -1) HighlightCurrentSetting(false);
-        currentSetting = _setting;
+        currentSetting = setting;
         if (currentSetting < 0) currentSetting = APPLY;
         else if (currentSetting > APPLY) currentSetting = 0;
         // Slider colour child 1 is the highlighted look and 0 the idle look; only the hovered
@@ -825,7 +825,7 @@ public class Options : MonoBehaviour
     /// <summary>
     /// Two choices, 0 and 1, wrapping both ways.
     /// </summary>
-    void HoverSettingClearSave(int _setting)
+    void HoverSettingClearSave(int choice)
     {
         SoundManager.instance.PlaySfx(SoundManager.instance.sfxHover);
 
@@ -833,29 +833,29 @@ public class Options : MonoBehaviour
         Invoke("StopSliding", 0.2f);
 
         if (currentConfirmation != -1) HighlightCurrentClearSave(false);
-        currentConfirmation = _setting;
+        currentConfirmation = choice;
         if (currentConfirmation < 0) currentConfirmation = 1;
         else if (currentConfirmation > 1) currentConfirmation = 0;
         
         HighlightCurrentClearSave(true);
     }
 
-    private void HighlightCurrentClearSave(bool yes)
+    private void HighlightCurrentClearSave(bool highlight)
     {
-        clearOptions[currentConfirmation].color = yes ? hoverColor : idleColor;
+        clearOptions[currentConfirmation].color = highlight ? hoverColor : idleColor;
     }
 
     /// <summary>
     /// Rows 0 to 5 bounce their arrows 0.6 out from the rest X every 0.18 s and snap back when
     /// left. CLEARSAVEDATA and APPLY only change colour.
     /// </summary>
-    void HighlightCurrentSetting(bool yes)
+    void HighlightCurrentSetting(bool highlight)
     {
-        settings[currentSetting].color = yes ? hoverColor : idleColor;
+        settings[currentSetting].color = highlight ? hoverColor : idleColor;
 
         if (currentSetting == SCREENRESOLUTION)
         {
-            if (yes)
+            if (highlight)
             {
                 iTween.MoveTo(selectedOption.leftArrow[SCREENRESOLUTION], iTween.Hash("x", leftArrowX - 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
                 iTween.MoveTo(selectedOption.rightArrow[SCREENRESOLUTION], iTween.Hash("x", rightArrowX + 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
@@ -870,7 +870,7 @@ public class Options : MonoBehaviour
         }
         else if (currentSetting == FULLSCREEN)
         {
-            if (yes)
+            if (highlight)
             {
                 iTween.MoveTo(selectedOption.leftArrow[FULLSCREEN], iTween.Hash("x", leftArrowX - 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
                 iTween.MoveTo(selectedOption.rightArrow[FULLSCREEN], iTween.Hash("x", rightArrowX + 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
@@ -885,7 +885,7 @@ public class Options : MonoBehaviour
         }
         else if (currentSetting == SOUND)
         {
-            if (yes)
+            if (highlight)
             {
                 iTween.MoveTo(selectedOption.leftArrow[SOUND], iTween.Hash("x", leftArrowX - 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
                 iTween.MoveTo(selectedOption.rightArrow[SOUND], iTween.Hash("x", rightArrowX + 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
@@ -900,7 +900,7 @@ public class Options : MonoBehaviour
         }
         else if (currentSetting == MUSIC)
         {
-            if (yes)
+            if (highlight)
             {
                 iTween.MoveTo(selectedOption.leftArrow[MUSIC], iTween.Hash("x", leftArrowX - 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
                 iTween.MoveTo(selectedOption.rightArrow[MUSIC], iTween.Hash("x", rightArrowX + 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
@@ -915,7 +915,7 @@ public class Options : MonoBehaviour
         }
         else if (currentSetting == RUMBLE)
         {
-            if (yes)
+            if (highlight)
             {
                 iTween.MoveTo(selectedOption.leftArrow[RUMBLE], iTween.Hash("x", leftArrowX - 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
                 iTween.MoveTo(selectedOption.rightArrow[RUMBLE], iTween.Hash("x", rightArrowX + 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
@@ -933,9 +933,9 @@ public class Options : MonoBehaviour
             // The language row also tints every language label, not just the selected one.
             foreach (var item in selectedOption.LanguageValues)
             {
-                item.color = yes ? hoverColor : idleColor;
+                item.color = highlight ? hoverColor : idleColor;
             }
-            if (yes)
+            if (highlight)
             {
                 iTween.MoveTo(selectedOption.leftArrow[LANGUAGE], iTween.Hash("x", leftArrowX - 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
                 iTween.MoveTo(selectedOption.rightArrow[LANGUAGE], iTween.Hash("x", rightArrowX + 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.linear));
