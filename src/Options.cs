@@ -62,7 +62,7 @@ public class Options : MonoBehaviour
     [SerializeField] List<Text> settings = new List<Text>();
     string[] windowMode = { "Full Screen", "Windowed" };
     /// <summary>
-    /// Order must match the getLang switch and the LanguageValues labels; changeInt writes
+    /// Order must match the getLang switch and the LanguageValues labels; changeLanguage writes
     /// languageID[index] back to SaveData.
     /// </summary>
     string[] languageID = { "en", "id", "jp", "jt", "ko", "ch", "de", "es", "th", "fr" };
@@ -240,7 +240,7 @@ public class Options : MonoBehaviour
         int languageIndex = getLang();
         langs[languageIndex].rectTransform.DOAnchorPosX(0,0);
 
-        // Rumble label index 0 means off and 1 means on; changeBool uses the same mapping.
+        // Rumble label index 0 means off and 1 means on; changeRumble uses the same mapping.
         if(SaveData.instance.data.rumbleOn){
             selectedOption.rumbleValues[0].rectTransform.DOAnchorPosX(10,0);
             selectedOption.rumbleValues[1].rectTransform.DOAnchorPosX(0,0);
@@ -582,14 +582,14 @@ public class Options : MonoBehaviour
 
         if (currentSetting == LANGUAGE)
         {
-            changeInt(left);
+            changeLanguage(left);
         }else if(currentSetting == RUMBLE)
         {
-            changeBool(left);
+            changeRumble(left);
         }
         else if (currentSetting == SOUND || currentSetting == MUSIC)
         {
-            changeFloat(left);
+            changeVolume(left);
         }
     }
 
@@ -650,7 +650,7 @@ public class Options : MonoBehaviour
     /// needs at least that many codes. The new code is written straight to SaveData;
     /// initializeOptions then reloads the texts after 0.1 s.
     /// </summary>
-    private void changeInt(bool left){
+    private void changeLanguage(bool left){
         SoundManager.instance.PlaySfx(SoundManager.instance.sfxHover);
         int langIndex = getLang();
         Text[] langs = selectedOption.LanguageValues;
@@ -680,7 +680,7 @@ public class Options : MonoBehaviour
     /// <summary>
     /// With two labels, left and right both flip the value.
     /// </summary>
-    private void changeBool(bool left){
+    private void changeRumble(bool left){
         print("rumble change");
         SoundManager.instance.PlaySfx(SoundManager.instance.sfxHover);
         int currentIndex;
@@ -722,7 +722,7 @@ public class Options : MonoBehaviour
     /// Steps by 1 within 0..10 and plays the hover sound only when the value changes. The volume is
     /// applied live and stored as 0..1, e.g. step 7 becomes 0.7.
     /// </summary>
-    private void changeFloat(bool left)
+    private void changeVolume(bool left)
     {
         float maxVal = 10;
         float target = currentSetting == SOUND ? soundValues : musicValues;
