@@ -74,7 +74,7 @@ public class SelectLanguage : MonoBehaviour
         int fontSize = TextData.instance.TextBigFontSize();
         int outlineSize = TextData.instance.CustomTxtSize(20, 15, 15, 15, 17, 10);
 
-        languageText.text = TextData.instance.data.options[5];
+        languageText.text = TextData.instance.data.options[Options.LANGUAGE];
         languageText.font = TextData.instance.currentFont;
         languageText.fontSize = fontSize;
         tc.Setting(outlineSize);
@@ -126,11 +126,11 @@ public class SelectLanguage : MonoBehaviour
         tc = languageText.GetComponent<TextComponent>();
         tcRibbon = confirmText.GetComponent<TextComponent>();
 
-        float X1 = arrows[0].transform.position.x;
-        float X2 = arrows[1].transform.position.x;     
+        float leftArrowX = arrows[0].transform.position.x;
+        float rightArrowX = arrows[1].transform.position.x;     
 
-        iTween.MoveTo(arrows[0], iTween.Hash("x", X1 - 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.easeOutQuad));
-        iTween.MoveTo(arrows[1], iTween.Hash("x", X2 + 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.easeOutQuad));
+        iTween.MoveTo(arrows[0], iTween.Hash("x", leftArrowX - 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.easeOutQuad));
+        iTween.MoveTo(arrows[1], iTween.Hash("x", rightArrowX + 0.6f, "time", 0.18f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.easeOutQuad));
 
         button.SetSprite(1);
 
@@ -223,45 +223,45 @@ public class SelectLanguage : MonoBehaviour
     private int getLang()
     {
         // Unknown or missing codes fall back to index 0, English.
-        int res = 0;
+        int langIndex = 0;
 
         switch (SaveData.instance.data.language)
         {
             case "en":
-                res = 0;
+                langIndex = 0;
                 break;
             case "id":
-                res = 1;
+                langIndex = 1;
                 break;
             case "jp":
-                res = 2;
+                langIndex = 2;
                 break;
             case "jt":
-                res = 3;
+                langIndex = 3;
                 break;
             case "ko":
-                res = 4;
+                langIndex = 4;
                 break;
             case "ch":
-                res = 5;
+                langIndex = 5;
                 break;
             case "de":
-                res = 6;
+                langIndex = 6;
                 break;
             case "es":
-                res = 7;
+                langIndex = 7;
                 break;
             case "th":
-                res = 8;
+                langIndex = 8;
                 break;
             case "fr":
-                res = 9;
+                langIndex = 9;
                 break;
             default:
                 break;
         }
 
-        return res;
+        return langIndex;
     }
 
     private void Confirm()
