@@ -10,7 +10,7 @@ public class OptionContent : MonoBehaviour {
 
     public Text[] menu;
     /// <summary>
-    /// Arrows are in separate arrays; each index presumably pairs with the matching menu entry.
+    /// Arrows are in separate arrays; each index pairs with the menu entry of the same Options row id.
     /// </summary>
     public GameObject[] leftArrow;
     public GameObject[] rightArrow;
