@@ -145,8 +145,8 @@ public class Opening:MonoBehaviour
         var filePath = "GameData/" + fileName;
         string fileText;
         // Resources.Load returns null if the asset is missing, and the next line then throws.
-        TextAsset temp = Resources.Load<TextAsset>(filePath);
-        fileText = temp.text;
+        TextAsset asset = Resources.Load<TextAsset>(filePath);
+        fileText = asset.text;
         data = JsonUtility.FromJson<SectionJSON>(fileText);
         // One flag per section; see checker.
         check = new bool[data.section.Length];
@@ -251,30 +251,30 @@ public class Opening:MonoBehaviour
         showChar(charObject[0]);
         charObject[0].transform.DOScale(1.4f, 1.5f);
         QuickFlash();
-        burtsOutline(characterOutline[0]);
+        burstOutline(characterOutline[0]);
     }
     private void showRight()
     {
         showChar(charObject[1]);
         charObject[1].transform.DOScale(1.4f, 1.25f);
         QuickFlash();
-        burtsOutline(characterOutline[1]);
+        burstOutline(characterOutline[1]);
     }
     private void showMid()
     {
         showChar(charObject[2]);
         QuickFlash();
-        burtsOutline(characterOutline[2]);
+        burstOutline(characterOutline[2]);
     }
 
-    private void burtsOutline(SpriteRenderer outline)
+    private void burstOutline(SpriteRenderer outline)
     {
         // Grows 0.25 beyond the current scale while fading out. SetupWave resets scale to 1 and
         // alpha to 1 so the burst can play again in the next wave.
         outline.transform.DOScale(outline.transform.localScale.x + 0.25f,0.5f);
         outline.DOFade(0, 0.5f);
     }
-    private IEnumerator showOutlineScale(Transform pos, int amount, int charSprite)
+    private IEnumerator showOutlineScale(Transform pos, int amount, int outlineIndex)
     {
         int i = 0;
         while (i < amount)
@@ -283,7 +283,7 @@ public class Opening:MonoBehaviour
             trail.transform.position = pos.position;
             trail.transform.DOScale(pos.localScale.x, 0);
             trail.transform.DOScale(pos.localScale.x + 0.35f, 0.3f);
-            trail.SetSprites(charSprite);              
+            trail.SetSprites(outlineIndex);              
             trail.Begin();
             yield return new WaitForSeconds(0.1f);
             i++;
@@ -383,21 +383,21 @@ public class Opening:MonoBehaviour
 
         StartCoroutine(ShowTrail(2, 8, charRef));
     }
-    private IEnumerator ShowTrail(int character, float count, int charSprite)
+    private IEnumerator ShowTrail(int character, float count, int outlineIndex)
     {
-        characterOutline[character].sprite = charOutlineSprites[charSprite];
+        characterOutline[character].sprite = charOutlineSprites[outlineIndex];
         int i = 0;
         while (i < count)
         {
             OutlineVfx trail = outlineManager.GetVfx() as OutlineVfx;
             trail.transform.position = charObject[character].transform.position;
             trail.transform.DOScale(charObject[character].transform.localScale.x,0);
-            trail.SetSprites(charSprite);
+            trail.SetSprites(outlineIndex);
             // count is a float, so this divides in floating point and spreads trail index i
             // proportionally over the colour array. With 4 colours and count 12, i = 7 gives 2.33,
             // which becomes 2. Since i < count, the index stays below color.Length.
-            int cTime = (int)(color.Length/ count * i);
-            trail.SetColor(color[cTime]);
+            int colorIndex = (int)(color.Length/ count * i);
+            trail.SetColor(color[colorIndex]);
             trail.Begin();
             yield return new WaitForSeconds(0.0075f);
             i++;
