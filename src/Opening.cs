@@ -408,44 +408,44 @@ public class Opening:MonoBehaviour
     {
        
         // Resets scales and outline alpha left over from the previous wave.
-        foreach (SpriteRenderer cha in charObject)
+        foreach (SpriteRenderer character in charObject)
         {
-            cha.transform.DOScale(1.5f, 0);
+            character.transform.DOScale(1.5f, 0);
         }
 
-        foreach (SpriteRenderer cha in characterOutline)
+        foreach (SpriteRenderer outline in characterOutline)
         {
-            cha.transform.DOScale(1.0f, 0);
-            cha.DOFade(1.0f, 0);
+            outline.transform.DOScale(1.0f, 0);
+            outline.DOFade(1.0f, 0);
         }
     }
     void UltraPurple()
     {
         float shiftWidth = 47.4f;
         ultraBG.sprite = ultraSprite[0];
-        var val = ultraBG.transform.position.x;
+        var startX = ultraBG.transform.position.x;
 
         
         // With LoopType.Restart the background jumps back to its start each cycle, so shiftWidth
         // sets how far it scrolls before each jump.
-        ultraBG.transform.DOMoveX(val + shiftWidth, ultraspeed).SetEase(Ease.Linear).
+        ultraBG.transform.DOMoveX(startX + shiftWidth, ultraspeed).SetEase(Ease.Linear).
             SetLoops(-1,LoopType.Restart);
         
         UltraLine.flipX = false;
         UltraLine.sprite = ultraLineSprite[0];
-        val = UltraLine.transform.position.x;
+        startX = UltraLine.transform.position.x;
 
         // The line loops in 3/5 of ultraspeed (0.72 s) and the quick line in ultraspeed / 2.5
         // (0.48 s), so the layers scroll at different speeds.
-        UltraLine.transform.DOMoveX(val + shiftWidth, ultraspeed * (3.0f / 5.0f))
+        UltraLine.transform.DOMoveX(startX + shiftWidth, ultraspeed * (3.0f / 5.0f))
             .SetEase(Ease.Linear)
             .SetLoops(-1, LoopType.Restart);
 
         quickUltraLine.flipX = false;
         quickUltraLine.sprite = ultraLineSprite[1];
-        val = quickUltraLine.transform.position.x;
+        startX = quickUltraLine.transform.position.x;
 
-        quickUltraLine.transform.DOMoveX(val + shiftWidth, ultraspeed/
+        quickUltraLine.transform.DOMoveX(startX + shiftWidth, ultraspeed/
             2.5f).SetEase(Ease.Linear)
             .SetLoops(-1, LoopType.Restart);
     }
@@ -455,25 +455,25 @@ public class Opening:MonoBehaviour
         // match.
         float shiftWidth = -47.4f;
         ultraBG.sprite = ultraSprite[1];
-        var val = ultraBG.transform.position.x;
+        var startX = ultraBG.transform.position.x;
 
-        ultraBG.transform.DOMoveX(val + shiftWidth, ultraspeed).
+        ultraBG.transform.DOMoveX(startX + shiftWidth, ultraspeed).
             SetEase(Ease.Linear).
             SetLoops(-1, LoopType.Restart);
 
         UltraLine.flipX = true;
         UltraLine.sprite = ultraLineSprite[2];
-        val = UltraLine.transform.position.x;
+        startX = UltraLine.transform.position.x;
 
-        UltraLine.transform.DOMoveX(val + shiftWidth, ultraspeed * (3.0f / 5.0f)).
+        UltraLine.transform.DOMoveX(startX + shiftWidth, ultraspeed * (3.0f / 5.0f)).
             SetEase(Ease.Linear).
             SetLoops(-1, LoopType.Restart);
 
         quickUltraLine.flipX = true;
         quickUltraLine.sprite = ultraLineSprite[3];
-        val = quickUltraLine.transform.position.x;
+        startX = quickUltraLine.transform.position.x;
 
-        quickUltraLine.transform.DOMoveX(val + shiftWidth, ultraspeed/2.5f).
+        quickUltraLine.transform.DOMoveX(startX + shiftWidth, ultraspeed/2.5f).
             SetEase(Ease.Linear).
             SetLoops(-1, LoopType.Restart);
     }
@@ -775,9 +775,9 @@ public class Opening:MonoBehaviour
         // A frame scale of 1.0 leaves the frame unchanged. Only the camera zooms, from 11.5 to
         // 13.5 over 8.5 s.
         ZoomCam(11.5f,1.0f, 8.5f);
-        foreach (Transform tra in charGroup)
+        foreach (Transform member in charGroup)
         {
-            tra.DOScale(0.8f, 0);
+            member.DOScale(0.8f, 0);
         }
         milkywayParent.SetActive(false);
         blackFrame.SetActive(false);
@@ -813,14 +813,14 @@ public class Opening:MonoBehaviour
         Camera.main.DOOrthoSize(11.5f, 0);        
         Camera.main.DOOrthoSize(13.5f,longtime).SetEase(Ease.Linear);
     }
-    void ZoomCam(float cam, float frame,float dur)
+    void ZoomCam(float camSize, float frameScale,float duration)
     {        
-        blackFrame.transform.DOScale(frame, 0);
-        blackFrame.transform.DOScale(1.0f, dur).SetEase(Ease.Linear);
+        blackFrame.transform.DOScale(frameScale, 0);
+        blackFrame.transform.DOScale(1.0f, duration).SetEase(Ease.Linear);
         // Stored in a field so ToTitle can kill this zoom directly.
         sequence = DOTween.Sequence();
-        sequence.Append(Camera.main.DOOrthoSize(cam, 0));        
-        sequence.Append(Camera.main.DOOrthoSize(13.5f, dur));
+        sequence.Append(Camera.main.DOOrthoSize(camSize, 0));        
+        sequence.Append(Camera.main.DOOrthoSize(13.5f, duration));
     }
     #endregion
     void ToTitle()
