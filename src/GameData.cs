@@ -166,8 +166,8 @@ public class GameData: MonoBehaviour
 			if(Directory.Exists("Assets/GameData"))
 				Directory.Move("Assets/GameData","Assets/Resources/GameData");
 			filePath = "GameData/" + fileName;
-			TextAsset text= Resources.Load<TextAsset>(filePath);
-			dataAsJson = text.text;
+			TextAsset textAsset= Resources.Load<TextAsset>(filePath);
+			dataAsJson = textAsset.text;
 		}
 
 		data = JsonUtility.FromJson<GameDataJson>(dataAsJson);
@@ -257,19 +257,19 @@ public class GameData: MonoBehaviour
 			unlockedModeIds.Add(modeDict[mode]);
 		}
 
-		foreach(int stage in modeDict.Values)
+		foreach(int modeId in modeDict.Values)
 		{
-			if(stage<5)
+			if(modeId<Gameplay.CHAOS)
 			{
-				allModeIds.Add(stage);
+				allModeIds.Add(modeId);
 			}
 		}
 
-		foreach(int chara in charDict.Values)
+		foreach(int charId in charDict.Values)
 		{
-			if(chara<10)
+			if(charId<10)
 			{
-				allCharIds.Add(chara);
+				allCharIds.Add(charId);
 			}
 		}
 
@@ -434,8 +434,8 @@ public class GameData: MonoBehaviour
 				if(!string.IsNullOrEmpty(joys[i]))
 				{
 					joysticks.Add(joys[i]);
-					int count=(i+1);
-					joysticks[joysticks.Count-1]=count.ToString()+joysticks[joysticks.Count-1];
+					int joyNumber=(i+1);
+					joysticks[joysticks.Count-1]=joyNumber.ToString()+joysticks[joysticks.Count-1];
 					joyText+=joysticks[joysticks.Count-1]+" | ";
 					joycode+="1";
 				}
@@ -445,14 +445,14 @@ public class GameData: MonoBehaviour
 				}
 			}
 	
-			int ctype=instance.isArcade?1:2;
+			int maxKeyboards=instance.isArcade?1:2;
 
-			int keynum=Mathf.Clamp(4-joysticks.Count,0,ctype);
+			int keyboardCount=Mathf.Clamp(4-joysticks.Count,0,maxKeyboards);
 
 			if(Constant.SWITCHMODE)
-				keynum=0;
+				keyboardCount=0;
 
-			for(int i=0;i<keynum;i++)
+			for(int i=0;i<keyboardCount;i++)
 			{
 				
 				Controller keyCon=Instantiate(controlPre,this.transform).GetComponent<Controller>();
@@ -479,7 +479,7 @@ public class GameData: MonoBehaviour
 					if(i==0)
 						platform=XBOX;
 				}
-				thisCon.slotNumber=keynum+i;
+				thisCon.slotNumber=keyboardCount+i;
 				controllers.Add(thisCon);
 			}
 		}
@@ -491,7 +491,7 @@ public class GameData: MonoBehaviour
 	public Controller CreateBotController()
 	{
 		Controller newCon=Instantiate(controlPre,this.transform).GetComponent<Controller>();
-		newCon.Init(-1);
+		newCon.Init(Controller.BOT);
 		botControllers.Add(newCon);
 		
 		return newCon;
@@ -500,7 +500,7 @@ public class GameData: MonoBehaviour
 	public Controller CreateArcadeController()
 	{
 		Controller newCon=Instantiate(controlPre,this.transform).GetComponent<Controller>();
-		newCon.Init(9);
+		newCon.Init(Controller.ARCADE);
 		arcadePlayer=newCon;
 		return newCon;
 	}
