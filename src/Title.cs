@@ -82,11 +82,11 @@ public class Title : MonoBehaviour {
 
 
 		// set switch title
-		int txtSize = TextData.instance.CustomTxtSize(0, 1, 1, 0, 0);
+		int pressImgIdx = TextData.instance.CustomTxtSize(0, 1, 1, 0, 0);
 		// The right-side sprite sits two entries after the left one, so switchPressImg needs
-		// entries at txtSize and txtSize + 2.
-		switchPress1.sprite = switchPressImg[txtSize];
-		switchPress2.sprite = switchPressImg[txtSize + 2];
+		// entries at pressImgIdx and pressImgIdx + 2.
+		switchPress1.sprite = switchPressImg[pressImgIdx];
+		switchPress2.sprite = switchPressImg[pressImgIdx + 2];
 
 		textPress.text = TextData.instance.data.title;
 		textPress.font = TextData.instance.currentFont;
@@ -175,9 +175,9 @@ public class Title : MonoBehaviour {
 
 	void InitSwitchExpoMode()
 	{
-		GameData.instance.versusType = 0;
+		GameData.instance.versusType = GameData.ONEVONE;
 		GameData.instance.maxScore = 2;
-		GameData.instance.gameMode = 0;
+		GameData.instance.gameMode = Gameplay.CLASSIC;
 		GameData.instance.players[0] = new List<Controller>();
 		GameData.instance.players[1] = new List<Controller>();
 
@@ -206,7 +206,7 @@ public class Title : MonoBehaviour {
 
 	void InitExpoMode()
 	{
-		GameData.instance.versusType = 0;
+		GameData.instance.versusType = GameData.ONEVONE;
 		GameData.instance.maxScore = 2;
 		GameData.instance.players[0] = new List<Controller>();
 		GameData.instance.players[1] = new List<Controller>();
@@ -215,7 +215,7 @@ public class Title : MonoBehaviour {
 		// and 1 pad the list; one pad with id 2 gives [that pad, controllers[1]].
 		foreach (Controller c in GameData.instance.controllers)
 		{
-			if (c.id >= 2)
+			if (c.id >= Controller.JOY1)
 				expoCons.Add(c);
 		}
 
@@ -283,7 +283,7 @@ public class Title : MonoBehaviour {
 			if (idleTime >= GameData.instance.data.gameplay.botBattleDelay)
 			{
 				// gameMode -1 with isAttractMode marks the idle bot demo match.
-				GameData.instance.gameMode = -1;
+				GameData.instance.gameMode = Gameplay.BOTFIGHT;
 				SoundManager.instance.FadeOutBgm(1.0f);
 				GameData.instance.isAttractMode = true;
 				Close("Gameplay", 0.2f);
@@ -302,8 +302,8 @@ public class Title : MonoBehaviour {
 					GameData.instance.platform++;
 					// F6 cycles platform 0 → 1 → 2 → 0. Only labels of sides not yet ready are
 					// redrawn, so ready labels keep sprites 6 and 7.
-					if (GameData.instance.platform > 2)
-						GameData.instance.platform = 0;
+					if (GameData.instance.platform > GameData.NINTENDO)
+						GameData.instance.platform = GameData.XBOX;
 					ScreenTransititon.instance.SetHowTo();
 					if (!isPlayerReady[0])
 						labelPress[0].SetSprite(GameData.instance.platform * 2);
@@ -499,30 +499,30 @@ public class Title : MonoBehaviour {
 
 	string GetVersion()
 	{
-		string s = string.Empty;
+		string version = string.Empty;
 		if (Constant.VERSION.Contains("itchio"))
 		{
 			// A version containing "itchio" is shown as a demo, e.g. "x.y.itchio" becomes "DEMO
 			// VER.x.y". Platform and mode suffixes follow in a fixed order: .S, .PS, then .DEMO or
 			// .EXPO, then .DEBUG.
-			s += "DEMO VER." + Constant.VERSION.Replace(".itchio", string.Empty);
+			version += "DEMO VER." + Constant.VERSION.Replace(".itchio", string.Empty);
 		}
 		else
 		{
-			s += "VER." + Constant.VERSION;
+			version += "VER." + Constant.VERSION;
 		}
 		if (Constant.SWITCHMODE)
-			s += ".S";
+			version += ".S";
 		if (Constant.PSMODE)
-			s += ".PS";
+			version += ".PS";
 		if (Constant.DEMOMODE)
-			s += ".DEMO";
+			version += ".DEMO";
 		else if (Constant.EXPOMODE)
-			s += ".EXPO";
+			version += ".EXPO";
 		if (Constant.DEBUGMODE)
-			s += ".DEBUG";
+			version += ".DEBUG";
 
-		return s;
+		return version;
 	}
 
 
