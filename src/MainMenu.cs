@@ -128,23 +128,23 @@ public class MainMenu : MonoBehaviour
         ScreenTransititon.instance.Open();
         iTween.MoveFrom(labelMainMenu, iTween.Hash("x", 34, "time", 0.4f, "easetype", iTween.EaseType.easeOutBack, "delay", 0.8f));
 
-        int _menu;
+        int lastMenu;
         // Switch and PS builds hide Quit, so the last selectable index is 4 instead of 5.
         if (Constant.SWITCHMODE || Constant.PSMODE)
         {
-            _menu = 4;
+            lastMenu = CREDITS;
         }
         else
         {
-            _menu = 5;
+            lastMenu = QUIT;
         }
         if (Constant.SWITCHMODE || Constant.PSMODE)
         {
-            btnMenu[5].SetActive(false);
-            textMenu[5].gameObject.SetActive(false);
+            btnMenu[QUIT].SetActive(false);
+            textMenu[QUIT].gameObject.SetActive(false);
         }
 
-        for (int i = 0; i <= _menu; i++)
+        for (int i = 0; i <= lastMenu; i++)
         {
             btnMenuAnim[i] = btnMenu[i].GetComponent<Animator>();
             iTween.MoveFrom(btnMenu[i], iTween.Hash("x", 34, "time", 0.4f, "easetype", iTween.EaseType.easeOutBack, "delay", 1.2f + (i * 0.08f)));
@@ -170,12 +170,12 @@ public class MainMenu : MonoBehaviour
     }
     private void setLang()
     {
-        int textLarge = TextData.instance.TextBigFontSize();
-        int textlargeoutline = TextData.instance.GetBigTextOutlineSize();
+        int bigFontSize = TextData.instance.TextBigFontSize();
+        int bigOutlineSize = TextData.instance.GetBigTextOutlineSize();
         for (int i = 0; i < textMenu.Length; i++)
         {
-            textComponent[i].Setting(true, textlargeoutline);
-            textMenu[i].fontSize = textLarge;
+            textComponent[i].Setting(true, bigOutlineSize);
+            textMenu[i].fontSize = bigFontSize;
         }
     }
 
@@ -183,9 +183,9 @@ public class MainMenu : MonoBehaviour
     {
         for (int i = 0; i < lockedMenu.Count; i++)
         {
-            int l = lockedMenu[i];
-            btnMenu[l].GetComponent<SpriteRenderer>().color = lockedColor;
-            textMenu[l].color = lockedColor;
+            int menu = lockedMenu[i];
+            btnMenu[menu].GetComponent<SpriteRenderer>().color = lockedColor;
+            textMenu[menu].color = lockedColor;
         }
     }
 
@@ -231,11 +231,11 @@ public class MainMenu : MonoBehaviour
         {
             GameData.instance.ShowControllerSupport();
         }
-        else if (!isSliding && Controller.AnyControlAxisDown("ver", 1))
+        else if (!isSliding && Controller.AnyControlAxisDown(Controller.VERTICAL, Controller.UP))
         {
             HoverMenu(currentMenu - 1);
         }
-        else if (!isSliding && Controller.AnyControlAxisDown("ver", -1))
+        else if (!isSliding && Controller.AnyControlAxisDown(Controller.VERTICAL, Controller.DOWN))
         {
             HoverMenu(currentMenu + 1);
         }
@@ -252,39 +252,39 @@ public class MainMenu : MonoBehaviour
     /// <summary>
     /// Wraps -1 to 5 and 6 to 0 before reading xParallaxPos, so that array needs six entries.
     /// </summary>
-    private void menuParallax(int _menu)
+    private void menuParallax(int menu)
     {
-        if (_menu <= -1)
+        if (menu <= -1)
         {
-            _menu = 5;
+            menu = 5;
         }
-        if (_menu >= 6)
+        if (menu >= 6)
         {
-            _menu = 0;
+            menu = 0;
         }
-        print("going to " + _menu);
-        parallaxCamera.DOMoveX(xParallaxPos[_menu], 0.25f);
+        print("going to " + menu);
+        parallaxCamera.DOMoveX(xParallaxPos[menu], 0.25f);
     }
-    private void menuParallaxManual(int _menu)
+    private void menuParallaxManual(int menu)
     {
-        if (_menu <= -1)
+        if (menu <= -1)
         {
-            _menu = 4;
+            menu = 4;
         }
-        if (_menu >= 6)
+        if (menu >= 6)
         {
-            _menu = 0;
+            menu = 0;
         }
 
         for (int i = 0; i < charaParallax.Length; i++)
         {
-            // When _menu is 5 the characters keep their current positions.
-            if (_menu != 5)
+            // When menu is 5 the characters keep their current positions.
+            if (menu != 5)
             {
                 // Shifts each character by 7 - 0.6·i units per menu step, so later entries move
                 // less and seem farther away. For example, menu 2 moves entry 0 by 14 and entry 5
                 // by 8.
-                charaParallax[i].DOMoveX(defaultCharaPos[i] + (_menu * (7 - (i * 0.6f))), 0.2f);
+                charaParallax[i].DOMoveX(defaultCharaPos[i] + (menu * (7 - (i * 0.6f))), 0.2f);
             }
         }
     }
@@ -292,7 +292,7 @@ public class MainMenu : MonoBehaviour
     /// <summary>
     /// Takes an unclamped index; moving up from 0 or down from the last entry wraps around.
     /// </summary>
-    void HoverMenu(int _menu)
+    void HoverMenu(int menu)
     {
         SoundManager.instance.PlaySfx(SoundManager.instance.sfxHover);
 
@@ -310,30 +310,30 @@ public class MainMenu : MonoBehaviour
             iTween.MoveTo(btnMenu[currentMenu], iTween.Hash("x", btnMenuX, "time", 0.14f, "easetype", iTween.EaseType.linear));
         }
 
-        float _menu2;
+        int lastMenu;
         if (Constant.SWITCHMODE || Constant.PSMODE)
         {
-            _menu2 = 4;
+            lastMenu = CREDITS;
         }
         else
         {
-            _menu2 = 5;
+            lastMenu = QUIT;
         }
         // loop current menu
-        currentMenu = _menu;
+        currentMenu = menu;
         // Wraps to the last selectable index, which is 4 on Switch or PS and 5 elsewhere.
         if (currentMenu < 0)
         {
             if (Constant.SWITCHMODE || Constant.PSMODE)
             {
-                currentMenu = 4;
+                currentMenu = CREDITS;
             }
             else
             {
-                currentMenu = 5;
+                currentMenu = QUIT;
             }
         }
-        else if (currentMenu > _menu2)
+        else if (currentMenu > lastMenu)
         {
             currentMenu = 0;
         }
