@@ -51,7 +51,7 @@ public class BlackRibbon : MonoBehaviour {
         }				
 		// Platforms 0–2 index confirmSprites and backSprites. Platform 3 and above use
 		// pcConfirmSprite instead.
-		if(GameData.instance.platform < 3){				
+		if(GameData.instance.platform < GameData.PC){				
 			btns[0].GetComponent<SpriteRenderer>().sprite = confirmSprites[GameData.instance.platform];
 			btns[1].GetComponent<SpriteRenderer>().sprite = backSprites[GameData.instance.platform];
 		}
@@ -71,7 +71,7 @@ public class BlackRibbon : MonoBehaviour {
 
 	IEnumerator InitTextComponent(){
 		//outline setup
-		int outLine = TextData.instance.CustomTxtSize(10,5,5,5,7);
+		int outlineSize = TextData.instance.CustomTxtSize(10,5,5,5,7);
 
 		tc = new TextComponent[texts.Length];
 		for (int j = 0; j < texts.Length; j++)
@@ -81,8 +81,8 @@ public class BlackRibbon : MonoBehaviour {
 			yield return tc[j];
 		}
 
-		foreach (var tt in tc)
-			tt.Setting(outLine);
+		foreach (var textComponent in tc)
+			textComponent.Setting(outlineSize);
 	
 	}
 
@@ -130,8 +130,8 @@ public class BlackRibbon : MonoBehaviour {
 			// F6 cycles 0→1→2→0 and never reaches 3, so it always picks from confirmSprites and
 			// backSprites.
 			GameData.instance.platform += 1;
-			if(GameData.instance.platform > 2)
-				GameData.instance.platform = 0;
+			if(GameData.instance.platform > GameData.NINTENDO)
+				GameData.instance.platform = GameData.XBOX;
 			ScreenTransititon.instance.SetHowTo();
 			CancelInvoke("ChangePCIconButtons");
 			btns[0].GetComponent<SpriteRenderer>().sprite = confirmSprites[GameData.instance.platform];
@@ -144,7 +144,7 @@ public class BlackRibbon : MonoBehaviour {
 			GameData.instance.controllerChange = false;
 			GameData.instance.InitControllers();
 			print("controller change");
-			if (GameData.instance.platform == 3)
+			if (GameData.instance.platform == GameData.PC)
 			{
 				print(GameData.instance.controllers.Count);
 				noController = true;
