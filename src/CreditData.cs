@@ -120,13 +120,13 @@ public class CreditData : MonoBehaviour {
 
 	/// <summary>
 	/// The resource path is built from the saved language, for example "GameData/Text/credits_"
-	/// followed by the language value. A missing file makes t null.
+	/// followed by the language value. A missing file makes textAsset null.
 	/// </summary>
 	void LoadCreditsData ()
 	{
-		string s = "GameData/Text/" + fileName + "_" + SaveData.instance.data.language;
-		TextAsset t = Resources.Load<TextAsset>(s);
-		string json = t.text;
+		string path = "GameData/Text/" + fileName + "_" + SaveData.instance.data.language;
+		TextAsset textAsset = Resources.Load<TextAsset>(path);
+		string json = textAsset.text;
 		data = JsonUtility.FromJson<CreditTextJSON>(json);
 	}
 
@@ -134,7 +134,7 @@ public class CreditData : MonoBehaviour {
 	{
 		if (isActive)
 		{
-			if (Controller.AnyControlButtonDown("pause"))
+			if (Controller.AnyControlButtonDown(Controller.PAUSE))
 			{
 				back();
 				return;
@@ -143,7 +143,7 @@ public class CreditData : MonoBehaviour {
 			// When the last studio is already showing, confirm or back ends the credits after half
 			// a second instead of skipping to the next entry.
 			if (Controller.AnyControlButtonDown (Controller.CONFIRM) || Controller.AnyControlButtonDown (Controller.BACK)) {
-				if (!Controller.AnyControlButtonDown("pause"))
+				if (!Controller.AnyControlButtonDown(Controller.PAUSE))
 					if (studioNum >= studioLength - 1) {
 						isActive = false;
 						Invoke ("back", 0.5f);
