@@ -44,7 +44,7 @@ public class BattleSettings : MonoBehaviour {
 		// Defaults are reset on every load. versusType indexes playerValues directly; maxScore is
 		// 1-based and indexes roundValues at maxScore - 1.
 		GameData.instance.mainKey = null;
-		GameData.instance.versusType = 0;
+		GameData.instance.versusType = GameData.ONEVONE;
 		GameData.instance.maxScore = 2;
 		// Only the first pair's X is captured. The ROUND arrows (2 and 3) are reset and bobbed
 		// using these same X values.
@@ -124,7 +124,7 @@ public class BattleSettings : MonoBehaviour {
 	void Activate(){
 		isActive = true;
 		// The first hover lands on PROCEED, so a Confirm right away proceeds with the defaults.
-		HoverSetting(2);
+		HoverSetting(PROCEED);
 	}
 
 	void Update(){
