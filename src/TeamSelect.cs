@@ -152,7 +152,7 @@ public class TeamSelect : MonoBehaviour {
 		// against blue 1. A team limited to one player has its slot-1 label (2 or 3) moved to x =
 		// -40, and its slot-0 label sits at y = 2 instead of 4.
 		switch(GameData.instance.versusType){
-		case 0:
+		case GameData.ONEVONE:
 			maxPlayers[0] = 1;
 			maxPlayers[1] = 1;
 			textCom[0].rectTransform.anchoredPosition = new Vector2(textCom[0].rectTransform.anchoredPosition.x,2);
@@ -160,7 +160,7 @@ public class TeamSelect : MonoBehaviour {
 			textCom[2].rectTransform.anchoredPosition = new Vector2(-40,0);
 			textCom[3].rectTransform.anchoredPosition = new Vector2(-40,0);
 			break;
-		case 1:
+		case GameData.TWOVTWO:
 			maxPlayers[0] = 2;
 			maxPlayers[1] = 2;
 			textCom[0].rectTransform.anchoredPosition = new Vector2(textCom[0].rectTransform.anchoredPosition.x,4);
@@ -168,7 +168,7 @@ public class TeamSelect : MonoBehaviour {
 			textCom[2].rectTransform.anchoredPosition = new Vector2(textCom[2].rectTransform.anchoredPosition.x,0);
 			textCom[3].rectTransform.anchoredPosition = new Vector2(textCom[3].rectTransform.anchoredPosition.x,0);
 			break;
-		case 2:
+		case GameData.ONEVTWO:
 			maxPlayers[0] = 1;
 			maxPlayers[1] = 2;
 			textCom[0].rectTransform.anchoredPosition = new Vector2(textCom[0].rectTransform.anchoredPosition.x,2);
@@ -176,7 +176,7 @@ public class TeamSelect : MonoBehaviour {
 			textCom[2].rectTransform.anchoredPosition = new Vector2(-40,0);
 			textCom[3].rectTransform.anchoredPosition = new Vector2(textCom[3].rectTransform.anchoredPosition.x,0);
 			break;
-		case 3:
+		case GameData.TWOVONE:
 			maxPlayers[0] = 2;
 			maxPlayers[1] = 1;
 			textCom[0].rectTransform.anchoredPosition = new Vector2(textCom[0].rectTransform.anchoredPosition.x,4);
@@ -310,10 +310,10 @@ public class TeamSelect : MonoBehaviour {
 
 		// Give each controller a player number for uiMaster text assignment
 		int pNumber = 1;
-		if(GameData.instance.players[0][0].id != -1)	GameData.instance.players[0][0].playerNumber = pNumber++;
-		if(GameData.instance.players[1][0].id != -1)	GameData.instance.players[1][0].playerNumber = pNumber++;
-		if(maxPlayers[0]==2 && GameData.instance.players[0][1].id!=-1)	GameData.instance.players[0][1].playerNumber = pNumber++;
-		if(maxPlayers[1]==2 && GameData.instance.players[1][1].id!=-1)	GameData.instance.players[1][1].playerNumber = pNumber;
+		if(GameData.instance.players[0][0].id != Controller.BOT)	GameData.instance.players[0][0].playerNumber = pNumber++;
+		if(GameData.instance.players[1][0].id != Controller.BOT)	GameData.instance.players[1][0].playerNumber = pNumber++;
+		if(maxPlayers[0]==2 && GameData.instance.players[0][1].id!=Controller.BOT)	GameData.instance.players[0][1].playerNumber = pNumber++;
+		if(maxPlayers[1]==2 && GameData.instance.players[1][1].id!=Controller.BOT)	GameData.instance.players[1][1].playerNumber = pNumber;
 
 		Close ("StageSelect" ,0.2f);
 	}
