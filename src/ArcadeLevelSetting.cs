@@ -31,7 +31,7 @@ public class ArcadeLevelSetting : MonoBehaviour {
 
 	Color idleColor = new Color(1, 1, 1);
 	Color hoverColor = new Color(0.318f, 0.831f, 1);
-	TextComponent[] textComponenet;
+	TextComponent[] textComponents;
 
 	void Awake(){
 		arabDifficulty = difficultyText.GetComponent<ArabicText>();
@@ -128,8 +128,7 @@ public class ArcadeLevelSetting : MonoBehaviour {
 		SoundManager.instance.PlaySfx(SoundManager.instance.sfxHover);
 		isSliding = true;
 		Invoke("StopSliding", 0.22f);
-		int curIdx = 0;
-		curIdx = GameData.instance.arcadeDifficulty;
+		int curIdx = GameData.instance.arcadeDifficulty;
 		if (left) {
 			curIdx--;
 			// Wraps around. With 3 level names, left from 0 gives 2 and right from 2 gives 0.
