@@ -51,7 +51,7 @@ public class Continue : MonoBehaviour {
 
         // Clearing isActive first makes the next CountDown call, fired by the current number's
         // tween, return early, so the count stops.
-        if (Controller.AnyControlButtonDown(Controller.CONFIRM) || Controller.AnyControlButtonDown("pause")) {
+        if (Controller.AnyControlButtonDown(Controller.CONFIRM) || Controller.AnyControlButtonDown(Controller.PAUSE)) {
             isActive = false;
             SoundManager.instance.PlaySfx(SoundManager.instance.sfxReady);
             iTween.FadeTo(coverWhite, iTween.Hash("alpha", 1, "time", 0.1f));
