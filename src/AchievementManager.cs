@@ -2,8 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Achievements and the stats behind them. Steam is not running in this build, so they are only
-/// kept here and printed.
+/// Achievements and the stats behind them. They are kept here and printed as they change.
 /// </summary>
 public class AchievementManager : MonoBehaviour
 {

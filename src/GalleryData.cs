@@ -23,8 +23,8 @@ public class GalleryData : MonoBehaviour
 			unlocked[i] = charWin[i % charWin.Length];
 	}
 
-	// After a language change. The items have no localised names in this build, so only the
-	// unlocks are read again.
+	// After a language change. The items have no localised names, so only the unlocks are read
+	// again.
 	public void loadGalleryData()
 	{
 		checkUnlock();
